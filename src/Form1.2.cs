@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.IO.Ports;
 using System.Threading;
 using System.Xml.Serialization;
-using LibraryEloVision3;
+using LibraryQuaveFen;
 using System.Globalization;
 using System.Resources;
 using Drawing = System.Drawing;
@@ -360,7 +360,7 @@ namespace QuaveFen
             }
             catch (ControllerDisabledException ModbusTCPEx)
             {
-                MessageBox.Show(LocRM.GetString("StrErrorModbusTCP"),
+                MessageBox.Show(LocRM.GetString("StrErrorModbusTCPDisabled"),
                     LocRM.GetString("StrFehler"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
                 MeldungsText = LocRM.GetString("StrFehler") + " " + ModbusTCPEx.Message.ToString();
             }

@@ -7,7 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Xml.Serialization;
-using LibraryEloVision3;
+using LibraryQuaveFen;
 
 namespace QuaveFen
 {
@@ -328,7 +328,7 @@ namespace QuaveFen
 			}
 			else
 			{
-				buttonEnter.BackColor = LibraryEloVision3.PAN.Blau;
+				buttonEnter.BackColor = LibraryQuaveFen.PAN.Blau;
 				buttonEnter.ForeColor = Color.White;
 			}
 		}
@@ -471,14 +471,14 @@ namespace QuaveFen
 				{
 					// Input needs at least the Normal release level, and this is checked only
 					// after the online and synchronous tests pass.
-					if (IniSavePara.FreigabeStufe < EN_FREIGABESTUFE.Normal)
+					if (IniSavePara.FreigabeStufe < FREIGABE_ST.ST1)
 					{
 						MessageBox.Show(LocRM.GetString("StrEingabeGesperrt"));
 					}
 					else
 					{
 						BearbeiteParameter();
-						buttonEnter.BackColor = LibraryEloVision3.PAN.Blau;
+						buttonEnter.BackColor = LibraryQuaveFen.PAN.Blau;
 						buttonEnter.ForeColor = Color.White;
 					}
 				}
@@ -498,7 +498,7 @@ namespace QuaveFen
 			}
 			else
 			{
-				buttonEnter.BackColor = LibraryEloVision3.PAN.Blau;
+				buttonEnter.BackColor = LibraryQuaveFen.PAN.Blau;
 				buttonEnter.ForeColor = Color.White;
 			}
 		}
@@ -761,7 +761,7 @@ namespace QuaveFen
 				}
 				else
 				{
-					buttonEnter.BackColor = LibraryEloVision3.PAN.Blau;
+					buttonEnter.BackColor = LibraryQuaveFen.PAN.Blau;
 					buttonEnter.ForeColor = Color.White;
 				}
 			}

@@ -16,7 +16,6 @@ using System.IO.Ports;                          // für Serial Port
 
 
 // ModBus
-using Modbus.Device;                            // Include the Modbus implementation.
 using ModbusTCP;                                // Include the Modbus TCP implementation.
 using LibraryQuaveFen;
 
@@ -624,7 +623,7 @@ namespace QuaveFen
             if (!ReglerFreigeschaltet())
                 return;
 
-            if (IniSavePara.FreigabeStufe < 1)
+            if (IniSavePara.FreigabeStufe < FREIGABE_ST.ST1)
             {
                 MessageBox.Show(LocRM.GetString("StrEingabeGesperrt"));
                 return;
@@ -698,7 +697,7 @@ namespace QuaveFen
             if (!ReglerFreigeschaltet())
                 return;
 
-            if (IniSavePara.FreigabeStufe < 1)
+            if (IniSavePara.FreigabeStufe < FREIGABE_ST.ST1)
             {
                 MessageBox.Show(LocRM.GetString("StrEingabeGesperrt"));
                 return;
@@ -750,7 +749,7 @@ namespace QuaveFen
             if (!ReglerFreigeschaltet())
                 return;
 
-            if (IniSavePara.FreigabeStufe < 1)
+            if (IniSavePara.FreigabeStufe < FREIGABE_ST.ST1)
             {
                 MessageBox.Show(LocRM.GetString("StrEingabeGesperrt"));
                 return;
@@ -803,7 +802,7 @@ namespace QuaveFen
                         }
 
 
-                        if (IniSavePara.FreigabeStufe < 1)
+                        if (IniSavePara.FreigabeStufe < FREIGABE_ST.ST1)
                         {
                             MessageBox.Show(LocRM.GetString("StrEingabeGesperrt"));
                             e.Handled = true;
@@ -897,7 +896,7 @@ namespace QuaveFen
             if (!ReglerFreigeschaltet())
                 return;
 
-            if (IniSavePara.FreigabeStufe < 1)
+            if (IniSavePara.FreigabeStufe < FREIGABE_ST.ST1)
             {
                 MessageBox.Show(LocRM.GetString("StrEingabeGesperrt"));
                 return;

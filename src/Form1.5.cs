@@ -8,9 +8,9 @@ using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
-using EloVision3.Properties;
+using QuaveFen.Properties;
 using System.Resources;
-using LibraryEloVision3;
+using LibraryQuaveFen;
 
 namespace QuaveFen
 {
@@ -250,7 +250,7 @@ namespace QuaveFen
             timer3_Zykl_Sio.Start();
         }
 
-        public Object FormatierteAusgabe(Int16 Wert, Int16 Exponent)
+        public string FormatierteAusgabe(Int16 Wert, Int16 Exponent)
         {
             string AusgabeString;
             Double tmp = Wert;

@@ -16,4 +16,14 @@ namespace QuaveFen {
 		/// </summary>
 		public byte[] b_DataC = new byte[8];
 	}
+
+	/// <summary>
+	/// Sendeparameter mit MBAP-Kopf (Transaktions-ID, Länge) und Startadresse für Modbus TCP.
+	/// </summary>
+	public class TCP_ModbusSendeParameter : ModbusSendeParameter {
+		public UInt16 ID { get; set; }
+		public int Anzahl_TCP_MB_Bytes { get; set; }
+		public UInt16 StartAdresse { get; set; }
+		public int Anzahl_MB_ZusatzBytes { get; set; }
+	}
 }

@@ -26,7 +26,7 @@ namespace QuaveFen {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("EloVision3.WinFormStrings", typeof(WinFormStrings).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("QuaveFen.WinFormStrings", typeof(WinFormStrings).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -4,7 +4,7 @@ using System.Text;
 using System.Data;
 using System.Windows.Forms;
 using System.Threading;
-using LibraryEloVision3;
+using LibraryQuaveFen;
 using System.Resources;
 
 namespace QuaveFen
@@ -37,10 +37,10 @@ namespace QuaveFen
             timer3_stop = false;
             Cancel = false;
             LizenzierungAnzeigen = true;
-            // Localized texts come from the "EloVision3.WinFormStrings" resources in the assembly
+            // Localized texts come from the "QuaveFen.WinFormStrings" resources in the assembly
             // that holds Form1. Every key passed to GetString must exist there, or the call
             // returns null.
-            LocRM = new ResourceManager("EloVision3.WinFormStrings", typeof(Form1).Assembly);
+            LocRM = new ResourceManager("QuaveFen.WinFormStrings", typeof(Form1).Assembly);
         }
 
         //Destructor der Klasse
@@ -1737,7 +1737,7 @@ namespace QuaveFen
 
                             if (LibFu.TwoByteToInt(d[4], d[5]) != TCP_MBSendPara.ZusatzInfo)
                             {
-                                throw new Exception(LocRM.GetString(" StrFalschenWertZurueckgelesen"));
+                                throw new Exception(LocRM.GetString("StrFalschenWertZurueckGelesen"));
                             }
                         }
                     }
@@ -1862,7 +1862,7 @@ namespace QuaveFen
                 ZurückWert = LibFu.TwoByteToInt(d[4], d[5]);
 
                 if ((ZurückWert & 0x0001) == 1)
-                    throw new Exception(LocRM.GetString(" StrKonnteReglerNichtEntsperren"));
+                    throw new Exception(LocRM.GetString("StrKonnteReglerNichtEntsperren"));
             }
             catch (Exception x)
             {
