@@ -312,7 +312,7 @@ namespace QuaveFen
                 // other requests pass 0. In the returned array, d[1] is the function code with bit
                 // 0x80 set on an exception reply, d[2] is the byte count or the exception code,
                 // and data begins at d[3].
-                d = MBmaster.ReadRegister(Message, TCP_MBSendPara.ID, Zeitoption);
+                d = SchreibeLeseFrame(Message, TCP_MBSendPara.ID, Zeitoption);
 
                 if (d == null)
                     throw new Exception("TCP Not Connected");
@@ -368,11 +368,41 @@ namespace QuaveFen
 
             // Unlike WriteReadBuffer, this always passes 100, skips the licensing check, and lets
             // a TimeoutException through.
-            d = MBmaster.ReadRegister(Message, TCP_MBSendPara.ID, 100);
+            d = SchreibeLeseFrame(Message, TCP_MBSendPara.ID, 100);
             if (d == null)
                 throw new Exception("TCP Not Connected");
 
             return (d);
+        }
+
+        /*
+        ==========================================================================
+        || Name: SchreibeLeseFrame                                             ||
+        || Parameter: Message Modbus-TCP-Frame (MBAP-Header und Modbusframe)     ||
+        ||            ID Transaktions-ID                                         ||
+        ||            Zeitoption zusätzliche Wartezeit in ms                     ||
+        || Rückgibt: Antwort ohne MBAP-Header                                    ||
+        || Beschreibung: Sendet den Frame und liest die Antwort; cSioModbus      ||
+        ||               überschreibt dies für Modbus RTU                        ||
+        ==========================================================================
+        */
+        protected virtual byte[] SchreibeLeseFrame(byte[] Message, ushort ID, int Zeitoption)
+        {
+            return MBmaster.ReadRegister(Message, ID, Zeitoption);
+        }
+
+        /*
+        ==========================================================================
+        || Name: LeseHeartbeatRegister                                         ||
+        || Parameter: Funktion, Adresse, Register, Anzahl der Heartbeat-Anfrage  ||
+        || Rückgibt: d Datenbytes der Antwort                                    ||
+        || Beschreibung: Heartbeat-Anfrage; cSioModbus überschreibt dies für RTU ||
+        ==========================================================================
+        */
+        protected virtual void LeseHeartbeatRegister(ushort Funktion, byte Adresse, ushort Register, ushort Anzahl, ref byte[] d)
+        {
+            if (MBmaster != null)
+                MBmaster.ReadHeartbeatRegister(Funktion, Adresse, Register, Anzahl, ref d);
         }
 
         /*
@@ -723,10 +753,9 @@ namespace QuaveFen
             byte[] d = new byte[12];
             try
             {
-                // If MBmaster is null, no request is sent. d keeps its 12 zero bytes, and the
+                // Over TCP, if MBmaster is null, no request is sent. d keeps its 12 zero bytes, and the
                 // check below then returns false rather than throwing.
-                if (MBmaster != null)
-                    MBmaster.ReadHeartbeatRegister(ModbusFunktion, Adresse, HeartBeatRegister, wRemoteZeit, ref d);
+                LeseHeartbeatRegister(ModbusFunktion, Adresse, HeartBeatRegister, wRemoteZeit, ref d);
 
                 if (d == null)
                     throw new Exception("TCP Not Connected");

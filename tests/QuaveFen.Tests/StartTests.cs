@@ -1,0 +1,30 @@
+using System.Drawing;
+using System.IO;
+using Xunit;
+
+namespace QuaveFen.Tests
+{
+    public class StartTests
+    {
+        // Job 1: the window opens with the settings saved last time and saves them on closing.
+        [Fact]
+        public void StartUndSchliessenSpeichertUndLiestEinstellungen()
+        {
+            Programm.Einstellungen(p => { p.TCPAusgewaehlt = false; p.PortName = "KEINPORT"; p.HauptfensterSize = new Size(900, 650); });
+            Gui.Run(() =>
+            {
+                Form1 f = Programm.Starte();
+                Assert.Equal(new Size(900, 650), f.Size);
+                f.Size = new Size(940, 700);
+                Programm.Schliesse(f);
+            });
+            Assert.Equal(new Size(940, 700), Programm.GespeicherteEinstellungen().HauptfensterSize);
+            Gui.Run(() =>
+            {
+                Form1 f = Programm.Starte();
+                Assert.Equal(new Size(940, 700), f.Size);
+                Programm.Schliesse(f);
+            });
+        }
+    }
+}
