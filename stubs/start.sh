@@ -16,7 +16,7 @@ ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 PROGRAMM="$ROOT/src/bin/Debug/net48/QuaveFen.exe"
 SIMDIR="$ROOT/stubs/ReglerSimulator/bin/Debug/net48"
 SIMULATOR="$SIMDIR/ReglerSimulator.exe"
-SERIALSTUB="$SIMDIR/libserialstub.so"
+SERIALSTUB="$ROOT/stubs/serial/libserialstub.so"
 WORKDIR="${QUAVEFEN_WORKDIR:-$HOME/QuaveFen}"
 
 for f in "$PROGRAMM" "$SIMULATOR" "$SERIALSTUB"; do
@@ -79,8 +79,8 @@ mono "$SIMULATOR" --tcp=502 --rtu="$WORKDIR/SIM" 2>"$WORKDIR/ReglerSimulator.log
 SIM_PID=$!
 sleep 1
 if ! kill -0 "$SIM_PID" 2>/dev/null; then
-    echo "start.sh: the controller stand-in did not start:" >&2
-    cat "$WORKDIR/ReglerSimulator.log" >&2
+    echo "start.sh: the controller stand-in did not start (port 502 taken by another one?):" >&2
+    head -3 "$WORKDIR/ReglerSimulator.log" >&2
     SIM_PID=""
     exit 1
 fi

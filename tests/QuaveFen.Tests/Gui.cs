@@ -92,7 +92,7 @@ namespace QuaveFen.Tests
             try
             {
                 Offen = new Form[Application.OpenForms.Count];
-                Application.OpenForms.CopyTo(Offen, 0);
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(Offen, 0);
             }
             catch (Exception) { return; }
             foreach (Form f in Offen)
