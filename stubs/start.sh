@@ -17,9 +17,10 @@ PROGRAMM="$ROOT/src/bin/Debug/net48/QuaveFen.exe"
 SIMDIR="$ROOT/stubs/ReglerSimulator/bin/Debug/net48"
 SIMULATOR="$SIMDIR/ReglerSimulator.exe"
 SERIALSTUB="$ROOT/stubs/serial/libserialstub.so"
+GDI32STUB="$ROOT/src/bin/Debug/net48/libgdi32stub.so"
 WORKDIR="${QUAVEFEN_WORKDIR:-$HOME/QuaveFen}"
 
-for f in "$PROGRAMM" "$SIMULATOR" "$SERIALSTUB"; do
+for f in "$PROGRAMM" "$SIMULATOR" "$SERIALSTUB" "$GDI32STUB"; do
     if [ ! -e "$f" ]; then
         echo "start.sh: $f is missing; build first (see the README)." >&2
         exit 1
@@ -108,5 +109,5 @@ echo "  RS485 with the port COM1 and the controller address 1."
 echo "Printouts go to the default printer PDF (cups-pdf): ~/PDF or /var/spool/cups-pdf/ANONYMOUS."
 
 cd "$WORKDIR"
-LD_PRELOAD="$SERIALSTUB" mono "$PROGRAMM" "$@"
+LD_PRELOAD="$SERIALSTUB $GDI32STUB" mono "$PROGRAMM" "$@"
 exit $?

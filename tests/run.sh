@@ -6,6 +6,7 @@ top=$(pwd)
 export MONO_IOMAP=all
 
 gcc -shared -fPIC -o stubs/serial/libserialstub.so stubs/serial/serialstub.c -ldl
+gcc -shared -fPIC -o stubs/gdi32/libgdi32stub.so stubs/gdi32/gdi32stub.c -ldl
 dotnet build tests/QuaveFen.Tests/QuaveFen.Tests.csproj -nologo -v q
 
 # the printer: CUPS with the cups-pdf queue as default
@@ -18,7 +19,7 @@ runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.c
 export XDG_CONFIG_HOME=$(mktemp -d) XDG_DATA_HOME=$(mktemp -d)
 out=tests/QuaveFen.Tests/bin/Debug/net48
 set +e
-LD_PRELOAD="$top/stubs/serial/libserialstub.so" xvfb-run -a -s "-screen 0 1280x1024x24" \
+LD_PRELOAD="$top/stubs/serial/libserialstub.so $top/stubs/gdi32/libgdi32stub.so" xvfb-run -a -s "-screen 0 1280x1024x24" \
   mono "$runner" "$out/QuaveFen.Tests.dll" -noshadow -parallel none "$@" | tee /tmp/quavefen-tests.log
 rc=${PIPESTATUS[0]}
 set -e
