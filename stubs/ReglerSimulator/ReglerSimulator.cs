@@ -819,21 +819,44 @@ namespace Simulator
         */
         public int StarteTcp(int port)
         {
-            TcpListener Listener = new TcpListener(IPAddress.Loopback, port);
+            Listener = new TcpListener(IPAddress.Loopback, port);
             Listener.Start();
             Thread t = new Thread(() =>
             {
-                while (true)
+                try
                 {
-                    TcpClient Client = Listener.AcceptTcpClient();
-                    Thread v = new Thread(() => BedieneTcp(Client));
-                    v.IsBackground = true;
-                    v.Start();
+                    while (true)
+                    {
+                        TcpClient Client = Listener.AcceptTcpClient();
+                        lock (Verbindungen) Verbindungen.Add(Client);
+                        Thread v = new Thread(() => BedieneTcp(Client));
+                        v.IsBackground = true;
+                        v.Start();
+                    }
+                }
+                catch (SocketException)
+                {
                 }
             });
             t.IsBackground = true;
             t.Start();
             return ((IPEndPoint)Listener.LocalEndpoint).Port;
+        }
+
+        private TcpListener Listener;
+        private readonly List<TcpClient> Verbindungen = new List<TcpClient>();
+
+        /// <summary>Beendet das Lauschen und trennt alle TCP-Verbindungen (Port wird frei).</summary>
+        public void StoppeTcp()
+        {
+            if (Listener != null)
+                Listener.Stop();
+            lock (Verbindungen)
+            {
+                foreach (TcpClient c in Verbindungen)
+                    c.Close();
+                Verbindungen.Clear();
+            }
         }
 
         private void BedieneTcp(TcpClient Client)
