@@ -18,12 +18,15 @@ runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.c
 # the program's settings go to a fresh folder, not the user's
 export XDG_CONFIG_HOME=$(mktemp -d) XDG_DATA_HOME=$(mktemp -d)
 out=tests/QuaveFen.Tests/bin/Debug/net48
+log=$(mktemp)
 set +e
-LD_PRELOAD="$top/stubs/serial/libserialstub.so $top/stubs/gdi32/libgdi32stub.so" xvfb-run -a -s "-screen 0 1280x1024x24" \
-  mono "$runner" "$out/QuaveFen.Tests.dll" -noshadow -parallel none "$@" | tee /tmp/quavefen-tests.log
+# a network namespace of its own, so that the stand-in's 127.0.0.1:502 is this run's alone
+LD_PRELOAD="$top/stubs/serial/libserialstub.so $top/stubs/gdi32/libgdi32stub.so" \
+  unshare -n sh -c 'ip link set lo up; exec "$@"' sh xvfb-run -a -s "-screen 0 1280x1024x24" \
+  mono "$runner" "$out/QuaveFen.Tests.dll" -noshadow -parallel none "$@" | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
-summary=$(grep -E "Total: [0-9]+" /tmp/quavefen-tests.log | tail -1)
+summary=$(grep -E "Total: [0-9]+" "$log" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
 failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$summary")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")
