@@ -33,6 +33,8 @@ namespace QuaveFen
         //Fonts================================================================================================================
         public FontFamily ff_Share_Bold;
         public FontFamily ff_Babel_Sans;
+        //die Sammlung muss leben, solange ihre Fonts benutzt werden
+        PrivateFontCollection privateFontCollection;
 
         //Regler und Zonen=====================================================================================================
         //Vollständige Konfiguration des Reglers, entweder angelegt oder aus XML file eingelesen
@@ -605,7 +607,7 @@ namespace QuaveFen
             // private font.
             AddFontMemResourceEx(fontPtr, (uint)fontData.Length, IntPtr.Zero, ref cFonts);
 
-            PrivateFontCollection privateFontCollection = new PrivateFontCollection();
+            privateFontCollection = new PrivateFontCollection();
             // Pass the pointer to the font memory block
             privateFontCollection.AddMemoryFont(fontPtr, dataLength);
 

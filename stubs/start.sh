@@ -12,6 +12,12 @@
 # except CUPS, is stopped when the program ends. Arguments are passed on to the program.
 set -u
 
+# A network namespace of its own (loopback only): the stand-in's 127.0.0.1:502 is this start's
+# alone, and nothing but this machine's loopback can be reached, the settings' default IP included.
+if [ -z "${QUAVEFEN_NETNS:-}" ]; then
+    exec unshare -n env QUAVEFEN_NETNS=1 bash -c 'ip link set lo up; exec bash "$0" "$@"' "$0" "$@"
+fi
+
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 PROGRAMM="$ROOT/src/bin/Debug/net48/QuaveFen.exe"
 SIMDIR="$ROOT/stubs/ReglerSimulator/bin/Debug/net48"

@@ -77,5 +77,74 @@ namespace QuaveFen.Tests
         {
             Rufe(f, Handler, f, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Starts Form1 over TCP 127.0.0.1 (call from Gui.Run) and waits until the controller is
+        /// online, read at start (AutoLoadAtStart) and shown: tree built, state synchronous.
+        /// </summary>
+        public static Form1 StarteOnline(Action<SaveParameter> Aendern = null)
+        {
+            Einstellungen(p => { p.TCPAusgewaehlt = true; p.AutoLoadAtStart = true; Aendern?.Invoke(p); });
+            Form1 f = Starte();
+            if (!Gui.Warte(() => f.ReglerOnline && Synchron(f) && f.treeView1.Nodes.Count > 0, 60000))
+                throw new TimeoutException("controller not read at start");
+            return f;
+        }
+
+        /// <summary>The sync button shows "Synchronous" after a complete read or write.</summary>
+        public static bool Synchron(Form1 f)
+        {
+            return Feld<Button>(f, "buttonSynchron").Text == f.LocRM.GetString("StrSynchron");
+        }
+
+        /// <summary>Pumps until the worker is idle with no job waiting but the cyclic check.</summary>
+        public static bool WarteBisFrei(Form1 f, int ms = 30000)
+        {
+            System.ComponentModel.BackgroundWorker w = Feld<System.ComponentModel.BackgroundWorker>(f, "backgroundWorker1");
+            return Gui.Warte(() => !w.IsBusy && f.SioQueue.Count == 0, ms);
+        }
+
+        /// <summary>Selects a tree node by its path of texts below the root (as a click does).</summary>
+        public static TreeNode WaehleKnoten(Form1 f, params string[] Pfad)
+        {
+            TreeNodeCollection Knoten = f.treeView1.Nodes[0].Nodes;
+            TreeNode n = null;
+            foreach (string Text in Pfad)
+            {
+                n = null;
+                foreach (TreeNode k in Knoten)
+                    if (k.Text == Text)
+                        n = k;
+                if (n == null)
+                    throw new ArgumentException("no tree node " + Text);
+                Knoten = n.Nodes;
+            }
+            f.treeView1.SelectedNode = n;
+            Application.DoEvents();
+            return n;
+        }
+
+        /// <summary>The grid's rows as name -> shown value.</summary>
+        public static System.Collections.Generic.Dictionary<string, string> Zeilen(Form1 f)
+        {
+            var d = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (DataGridViewRow r in f.dataGridViewRegler.Rows)
+                d[(string)r.Cells[0].Value] = Convert.ToString(r.Cells[1].Value);
+            return d;
+        }
+
+        /// <summary>Selects the grid row of a parameter (as a click on it does).</summary>
+        public static void WaehleZeile(Form1 f, string Name)
+        {
+            foreach (DataGridViewRow r in f.dataGridViewRegler.Rows)
+                if ((string)r.Cells[0].Value == Name)
+                {
+                    f.dataGridViewRegler.CurrentCell = r.Cells[0];
+                    r.Selected = true;
+                    Application.DoEvents();
+                    return;
+                }
+            throw new ArgumentException("no grid row " + Name);
+        }
     }
 }
