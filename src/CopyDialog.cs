@@ -9,6 +9,8 @@ namespace QuaveFen
     {
         public Form1 Hauptanw;
         private int ListenIndex;
+        //Zone je Listenplatz: gelistet sind nur die Zonen der Gruppe der aktuellen Zone
+        private System.Collections.Generic.List<short> ListenZonen = new System.Collections.Generic.List<short>();
 
         public CopyDialog()
         {
@@ -46,9 +48,10 @@ namespace QuaveFen
                 if (ListenIndex == -1 || (Hauptanw.Regler.ParameterSatz[ListenIndex].ParamSatzDaten[i - 1].Wert == Hauptanw.Regler.ParameterSatz[ListenIndex].ParamSatzDaten[Hauptanw.AktZone].Wert))
                 {
                     collectItems.Add(Hauptanw.LocRM.GetString("StrZone") + i.ToString());
+                    ListenZonen.Add((short)(i - 1));
                 }
             }
-            checkedListBoxZonen.SetItemCheckState((int)(Hauptanw.AktZone), System.Windows.Forms.CheckState.Unchecked);
+            checkedListBoxZonen.SetItemCheckState(ListenZonen.IndexOf(Hauptanw.AktZone), System.Windows.Forms.CheckState.Unchecked);
         }
 
         private void buttonCopyNow_Click(object sender, EventArgs e)
@@ -57,7 +60,7 @@ namespace QuaveFen
             for (short ZAkt = 0; ZAkt < Hauptanw.Regler.Zonenzahl; ZAkt++)
             {
                 // The source zone is skipped so a zone is never copied onto itself.
-                if ((Hauptanw.AktZone != ZAkt) && checkedListBoxZonen.GetItemChecked(ZAkt))
+                if ((Hauptanw.AktZone != ZAkt) && ListenZonen.Contains(ZAkt) && checkedListBoxZonen.GetItemChecked(ListenZonen.IndexOf(ZAkt)))
                 {
                     // Started once per queued job; never started when nothing is checked.
                     Hauptanw.StarteProcessBar();
@@ -80,9 +83,9 @@ namespace QuaveFen
             {
                 for (short ZAkt = 0; ZAkt < Hauptanw.Regler.Zonenzahl; ZAkt++)
                 {
-                    if (Hauptanw.AktZone != ZAkt)
+                    if (Hauptanw.AktZone != ZAkt && ListenZonen.Contains(ZAkt))
                     {
-                        checkedListBoxZonen.SetItemChecked(ZAkt, true);
+                        checkedListBoxZonen.SetItemChecked(ListenZonen.IndexOf(ZAkt), true);
                     }
                 }
             }
@@ -90,7 +93,8 @@ namespace QuaveFen
             {
                 for (short ZAkt = 0; ZAkt < Hauptanw.Regler.Zonenzahl; ZAkt++)
                 {
-                    checkedListBoxZonen.SetItemChecked(ZAkt, false);
+                    if (ListenZonen.Contains(ZAkt))
+                        checkedListBoxZonen.SetItemChecked(ListenZonen.IndexOf(ZAkt), false);
                 }
             }
         }

@@ -269,13 +269,17 @@ namespace QuaveFen
         private void infoToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // The file name is language dependent (StrHilfeDatei) and the file lies beside the
-            // program. Process.Start opens it with the program the system has for its type.
+            // program. It opens with the program the system has for its type (under Mono on
+            // Linux through xdg-open, since Process.Start refuses a document there).
             try
             {
                 string HilfeDatei = Path.Combine(Application.StartupPath, LocRM.GetString("StrHilfeDatei"));
                 if (File.Exists(HilfeDatei))
                 {
-                    Process.Start(HilfeDatei);
+                    if (Environment.OSVersion.Platform == PlatformID.Unix)
+                        Process.Start("xdg-open", "\"" + HilfeDatei + "\"");
+                    else
+                        Process.Start(HilfeDatei);
                     return;
                 }
             }

@@ -106,5 +106,84 @@ namespace QuaveFen.Tests
                 f.BeginInvoke(new Action(() => f.DialogResult = Ergebnis));
             }
         }
+
+        static readonly List<KeyValuePair<string, Action<Form>>> Dialoge = new List<KeyValuePair<string, Action<Form>>>();
+        static readonly List<KeyValuePair<string, Action<Form>>> DialogeImmer = new List<KeyValuePair<string, Action<Form>>>();
+        static readonly HashSet<Form> DialogeBeantwortet = new HashSet<Form>();
+        static System.Threading.Timer DialogWaechter;
+
+        /// <summary>
+        /// Answers the next shown form of this type (a modal dialog of the program) with the step,
+        /// run on the form's thread; Immer: every such form until DialogeLoeschen. Message boxes
+        /// stay with Antwort.
+        /// </summary>
+        public static void Dialog(string Typ, Action<Form> Antwort, bool Immer = false)
+        {
+            lock (Sperre)
+            {
+                (Immer ? DialogeImmer : Dialoge).Add(new KeyValuePair<string, Action<Form>>(Typ, Antwort));
+                if (DialogWaechter == null)
+                    DialogWaechter = new System.Threading.Timer(o => DialogeBeantworten(), null, 100, 100);
+            }
+        }
+
+        /// <summary>Drops the answers that no dialog took, and the lasting ones (Immer).</summary>
+        public static void DialogeLoeschen()
+        {
+            lock (Sperre)
+            {
+                Dialoge.Clear();
+                DialogeImmer.Clear();
+            }
+        }
+
+        static void DialogeBeantworten()
+        {
+            Form[] Offen;
+            try
+            {
+                Offen = new Form[Application.OpenForms.Count];
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(Offen, 0);
+            }
+            catch (Exception) { return; }
+            foreach (Form f in Offen)
+            {
+                Action<Form> Schritt = null;
+                lock (Sperre)
+                {
+                    if (f == null || DialogeBeantwortet.Contains(f) || !f.IsHandleCreated || !f.Visible)
+                        continue;
+                    int i = Dialoge.FindIndex(d => d.Key == f.GetType().Name);
+                    int k = DialogeImmer.FindIndex(d => d.Key == f.GetType().Name);
+                    if (i >= 0)
+                    {
+                        Schritt = Dialoge[i].Value;
+                        Dialoge.RemoveAt(i);
+                    }
+                    else if (k >= 0)
+                        Schritt = DialogeImmer[k].Value;
+                    else
+                        continue;
+                    DialogeBeantwortet.Add(f);
+                }
+                try { f.BeginInvoke(new Action(() => BeantworteDialog(f, Schritt))); }
+                catch (Exception) { }
+            }
+        }
+
+        // a step that fails closes its dialog, so that the test goes on and fails on its result;
+        // the error is kept with the messages
+        static void BeantworteDialog(Form f, Action<Form> Schritt)
+        {
+            try
+            {
+                Schritt(f);
+            }
+            catch (Exception ex)
+            {
+                lock (Sperre) meldungen.Add(f.GetType().Name + ": " + (ex.InnerException ?? ex).Message);
+                f.Close();
+            }
+        }
     }
 }

@@ -91,6 +91,38 @@ namespace QuaveFen.Tests
             return f;
         }
 
+        /// <summary>
+        /// Runs the steps on the window thread with Form1 started online at this stand-in
+        /// (StarteOnline), and closes it. A locked stand-in makes the program ask for its unlock
+        /// code after each read: cancelled, unless a step answers it first.
+        /// </summary>
+        public static void MitProgramm(Regler r, Action<Form1> Schritte, Action<SaveParameter> Aendern = null)
+        {
+            Gui.DialogeLoeschen();
+            if (!r.Simulator.Freigeschaltet)
+                Gui.Dialog("EingabeDialog", d => d.DialogResult = DialogResult.Cancel, true);
+            try
+            {
+                Gui.Run(() =>
+                {
+                    Form1 f = StarteOnline(Aendern);
+                    try { Schritte(f); }
+                    finally { Schliesse(f); }
+                });
+            }
+            finally
+            {
+                Gui.DialogeLoeschen();
+                Gui.Antwort = DialogResult.OK;
+            }
+        }
+
+        /// <summary>A control of a dialog by name.</summary>
+        public static T Element<T>(Form d, string Name) where T : Control
+        {
+            return (T)d.Controls.Find(Name, true)[0];
+        }
+
         /// <summary>The sync button shows "Synchronous" after a complete read or write.</summary>
         public static bool Synchron(Form1 f)
         {
@@ -104,7 +136,7 @@ namespace QuaveFen.Tests
             return Gui.Warte(() => !w.IsBusy && f.SioQueue.Count == 0, ms);
         }
 
-        /// <summary>Selects a tree node by its path of texts below the root (as a click does).</summary>
+        /// <summary>Selects a tree node by its path of texts or keys below the root (as a click does).</summary>
         public static TreeNode WaehleKnoten(Form1 f, params string[] Pfad)
         {
             TreeNodeCollection Knoten = f.treeView1.Nodes[0].Nodes;
@@ -113,7 +145,7 @@ namespace QuaveFen.Tests
             {
                 n = null;
                 foreach (TreeNode k in Knoten)
-                    if (k.Text == Text)
+                    if (n == null && (k.Text == Text || k.Name == Text))
                         n = k;
                 if (n == null)
                     throw new ArgumentException("no tree node " + Text);
@@ -145,6 +177,35 @@ namespace QuaveFen.Tests
                     return;
                 }
             throw new ArgumentException("no grid row " + Name);
+        }
+
+        /// <summary>
+        /// Answers the next file dialog (Mono's dialog form) with this file, as typing its name and
+        /// clicking Open or Save does.
+        /// </summary>
+        public static void DateiDialog(FileDialog d, string Datei)
+        {
+            Gui.Dialog("DialogForm", x =>
+            {
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d)).Text = Datei;
+                typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(d, new object[] { d, EventArgs.Empty });
+            });
+        }
+
+        /// <summary>Answers the next print dialog with OK: the default printer.</summary>
+        public static void DruckDialog(PrintDialog d)
+        {
+            Gui.Dialog("DialogForm", x => typeof(PrintDialog).GetMethod("OnClickOkButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(d, new object[] { d, EventArgs.Empty }));
+        }
+
+        /// <summary>Answers the next input dialog (EingabeDialog) with this text and OK.</summary>
+        public static void Eingabe(string Text)
+        {
+            Gui.Dialog("EingabeDialog", d =>
+            {
+                Element<TextBox>(d, "textBoxEingabe").Text = Text;
+                d.DialogResult = DialogResult.OK;
+            });
         }
     }
 }

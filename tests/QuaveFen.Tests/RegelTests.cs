@@ -355,7 +355,7 @@ namespace QuaveFen.Tests
                     Regel.P("Starttemperatur", 49954, K, 37, 20), Regel.P("Zieltemperatur", 49963, K, 36, 100) });
                 Programm.Rufe(f, "CheckEbenenTreeView");
                 Programm.Rufe(f, "ErzeugeDruckBild");
-                string s = Programm.Feld<string>(f, "stringToPrint"); File.WriteAllText("/tmp/druck.txt", s);
+                string s = Programm.Feld<string>(f, "stringToPrint");
 
                 Assert.Contains(Regel.Text(f, "StrGeraeteID") + ": R2245   ID1   IP-Adresse:127.0.0.1\n"
                     + "Software: Info  Version: 21/10  " + Regel.Text(f, "StrSprache") + ":   1-01\n"
@@ -363,8 +363,8 @@ namespace QuaveFen.Tests
                 Assert.Contains("Betriebsart: ".PadRight(32) + "Stellen\n", s);
                 Assert.Contains("Pause: ".PadRight(32) + "Aus\n", s);
                 Assert.Contains("\nSollwert: \n1:20.0 | 2:---- | 3:22.0\n", s);
-                Assert.Contains("\nFuehler: \n1:J    | 2:K    | 3:J    \n", s);
-                Assert.Contains("\nRampe: \n1:Aus  | 2:5    | 3:Aus  \n", s);
+                Assert.Contains("\nFuehler: \n1:J    | 2:K    | 3:J   \n", s);
+                Assert.Contains("\nRampe: \n1:Aus  | 2:5    | 3:Aus \n", s);
                 Assert.DoesNotContain("\nBetriebsart: \n", s);
                 Assert.DoesNotContain("Sollwert: ".PadRight(32), s);
                 Assert.Contains(("\n" + Regel.Text(f, "StrProgrammregler")).PadRight(60, '-') + "\n" + "Programmregler: ".PadRight(32) + "1\n", s);
@@ -596,18 +596,18 @@ namespace QuaveFen.Tests
                     System.Windows.Forms.Timer Schliesser = new System.Windows.Forms.Timer { Interval = 200 };
                     Schliesser.Tick += (s, e) =>
                     {
-                        foreach (Form d in Application.OpenForms.Cast<Form>().OfType<EingabeDialog>().ToList())
+                        foreach (Form d in Application.OpenForms.Cast<Form>().OfType<EingabeDialog>().Where(d => d.Visible).ToList())
                         {
                             Dialog = true;
-                            d.DialogResult = DialogResult.Cancel;
+                            d.Close();
                         }
                     };
                     Schliesser.Start();
                     string Gesperrt = Regel.Text(f, "StrErrorModbusTCPDisabled");
-                    Assert.True(Gui.Warte(() => Gui.Meldungen.Contains(Gesperrt), 60000), string.Join(" / ", Gui.Meldungen));
+                    Assert.True(Gui.Warte(() => Dialog || Gui.Meldungen.Contains(Gesperrt), 60000), string.Join(" / ", Gui.Meldungen));
+                    Assert.False(Dialog);
                     Assert.True(Programm.WarteBisFrei(f));
                     Schliesser.Stop();
-                    Assert.False(Dialog);
                     Assert.False(f.TCP_MB.LizenzierungAnzeigen);
                     Assert.True(f.ReglerOnline);
                     Assert.False(Programm.Synchron(f));

@@ -21,5 +21,18 @@ namespace QuaveFen.Tests
         {
             Simulator.StoppeTcp();
         }
+
+        /// <summary>A register of the stand-in as the controller holds it (function 3).</summary>
+        public short Wert(ushort Adresse)
+        {
+            byte[] a = Simulator.Antwort(new byte[] { Simulator.Geraeteadresse, 3, (byte)(Adresse >> 8), (byte)Adresse, 0, 1 });
+            return (short)((a[3] << 8) | a[4]);
+        }
+
+        /// <summary>Writes a register of the stand-in behind the program's back (function 6).</summary>
+        public void Setze(ushort Adresse, short Wert)
+        {
+            Simulator.Antwort(new byte[] { Simulator.Geraeteadresse, 6, (byte)(Adresse >> 8), (byte)Adresse, (byte)(Wert >> 8), (byte)Wert });
+        }
     }
 }
