@@ -141,13 +141,6 @@ namespace QuaveFen.Tests
             return true;
         }
 
-        /// <summary>The stand-in's value of one register (function 3).</summary>
-        public static short Wert(Sim::Simulator.ReglerSimulator s, int Adresse)
-        {
-            byte[] a = s.Antwort(new byte[] { 1, 3, (byte)(Adresse >> 8), (byte)Adresse, 0, 1 });
-            return (short)((a[3] << 8) | a[4]);
-        }
-
         public static string Meldungstext(Form1 f)
         {
             return Programm.Feld<string>(f, "MeldungsText");
@@ -420,7 +413,7 @@ namespace QuaveFen.Tests
                             List<string> m = Gui.Meldungen;
                             Assert.True(m.Count == 1 && m[0].StartsWith(Regel.Text(f, Fall.Meldung)), Fall.Meldung + ": " + string.Join(" / ", m));
                             Assert.True(Programm.WarteBisFrei(f));
-                            Assert.Equal(200, Regel.Wert(r.Simulator, 0x2100));
+                            Assert.Equal(200, r.Wert(0x2100));
                         }
 
                         Gui.MeldungenLoeschen();
@@ -428,7 +421,7 @@ namespace QuaveFen.Tests
                         Programm.Klick(f, "toolStripButtonReglerSchreiben_Click");
                         Gui.Antwort = DialogResult.OK;
                         Assert.True(Gui.Warte(() => Gui.Meldungen.Contains(Regel.Text(f, "StrAlleParameterGeschrieben")), 60000), string.Join(" / ", Gui.Meldungen));
-                        Assert.Equal(321, Regel.Wert(r.Simulator, 0x2100));
+                        Assert.Equal(321, r.Wert(0x2100));
                     }
                     finally
                     {
@@ -451,7 +444,7 @@ namespace QuaveFen.Tests
                 {
                     Form1 f = Programm.StarteOnline();
                     Assert.True(Programm.WarteBisFrei(f));
-                    Func<int[]> Sollwerte = () => Enumerable.Range(0, 6).Select(z => (int)Regel.Wert(r.Simulator, 0x2100 + z)).ToArray();
+                    Func<int[]> Sollwerte = () => Enumerable.Range(0, 6).Select(z => (int)r.Wert((ushort)(0x2100 + z))).ToArray();
                     Action<short> KopiereZone1 = Wert =>
                     {
                         f.Regler.ParameterSatz.First(p => p.ModbusAdresse == 0x2100).ParamSatzDaten[0].Wert = Wert;
@@ -460,7 +453,7 @@ namespace QuaveFen.Tests
                         Assert.True(Gui.Warte(() => Regel.Meldungstext(f) == Regel.Text(f, "StrZonenKopiert"), 60000));
                         Assert.True(Programm.WarteBisFrei(f));
                     };
-                    Assert.Equal(new[] { 1, 1, 1, 2, 2, 2 }, Enumerable.Range(0, 6).Select(z => (int)Regel.Wert(r.Simulator, 32000 + z)));
+                    Assert.Equal(new[] { 1, 1, 1, 2, 2, 2 }, Enumerable.Range(0, 6).Select(z => (int)r.Wert((ushort)(32000 + z))));
 
                     KopiereZone1(333);
                     Assert.Equal(new[] { 200, 333, 333, 230, 240, 250 }, Sollwerte());
@@ -593,21 +586,12 @@ namespace QuaveFen.Tests
                     Gui.MeldungenLoeschen();
                     Form1 f = Programm.Starte();
                     bool Dialog = false;
-                    System.Windows.Forms.Timer Schliesser = new System.Windows.Forms.Timer { Interval = 200 };
-                    Schliesser.Tick += (s, e) =>
-                    {
-                        foreach (Form d in Application.OpenForms.Cast<Form>().OfType<EingabeDialog>().Where(d => d.Visible).ToList())
-                        {
-                            Dialog = true;
-                            d.Close();
-                        }
-                    };
-                    Schliesser.Start();
+                    Gui.Dialog("EingabeDialog", d => { Dialog = true; d.DialogResult = DialogResult.Cancel; }, true);
                     string Gesperrt = Regel.Text(f, "StrErrorModbusTCPDisabled");
                     Assert.True(Gui.Warte(() => Dialog || Gui.Meldungen.Contains(Gesperrt), 60000), string.Join(" / ", Gui.Meldungen));
+                    Gui.DialogeLoeschen();
                     Assert.False(Dialog);
                     Assert.True(Programm.WarteBisFrei(f));
-                    Schliesser.Stop();
                     Assert.False(f.TCP_MB.LizenzierungAnzeigen);
                     Assert.True(f.ReglerOnline);
                     Assert.False(Programm.Synchron(f));
