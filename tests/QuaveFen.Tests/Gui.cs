@@ -86,15 +86,22 @@ namespace QuaveFen.Tests
             lock (Sperre) meldungen.Clear();
         }
 
-        static void Beantworte()
+        /// <summary>The open forms as they stand now; null while another thread changes the list.</summary>
+        static Form[] OffeneFenster()
         {
-            Form[] Offen;
             try
             {
-                Offen = new Form[Application.OpenForms.Count];
+                Form[] Offen = new Form[Application.OpenForms.Count];
                 ((System.Collections.ICollection)Application.OpenForms).CopyTo(Offen, 0);
+                return Offen;
             }
-            catch (Exception) { return; }
+            catch (Exception) { return null; }
+        }
+
+        static void Beantworte()
+        {
+            Form[] Offen = OffeneFenster();
+            if (Offen == null) return;
             foreach (Form f in Offen)
             {
                 if (f == null || f.GetType().Name != "MessageBoxForm" || f.Tag != null)
@@ -139,13 +146,8 @@ namespace QuaveFen.Tests
 
         static void DialogeBeantworten()
         {
-            Form[] Offen;
-            try
-            {
-                Offen = new Form[Application.OpenForms.Count];
-                ((System.Collections.ICollection)Application.OpenForms).CopyTo(Offen, 0);
-            }
-            catch (Exception) { return; }
+            Form[] Offen = OffeneFenster();
+            if (Offen == null) return;
             foreach (Form f in Offen)
             {
                 Action<Form> Schritt = null;
