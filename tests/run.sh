@@ -10,8 +10,12 @@ gcc -shared -fPIC -o stubs/gdi32/libgdi32stub.so stubs/gdi32/gdi32stub.c -ldl
 dotnet build tests/QuaveFen.Tests/QuaveFen.Tests.csproj -nologo -v q
 
 # the printer: CUPS with the cups-pdf queue as default
-if ! lpstat -r >/dev/null 2>&1; then (cupsd || /usr/sbin/cupsd) && sleep 2; fi
-lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -v cups-pdf:/ -E -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
+# (lpstat -r answers 0 also when the scheduler is not running)
+if ! lpstat -r 2>/dev/null | grep -q "is running"; then
+  cupsd
+  for i in $(seq 1 100); do lpstat -r 2>/dev/null | grep -q "is running" && break; sleep 0.1; done
+fi
+lpstat -v PDF >/dev/null 2>&1 || lpadmin -p PDF -v cups-pdf:/ -E -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpoptions -d PDF >/dev/null
 
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
