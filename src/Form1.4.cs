@@ -169,6 +169,8 @@ namespace QuaveFen
             panelKopfZeile.Controls.Add(buttonSollwert2);
             panelKopfZeile.Controls.Add(textBoxProzessVisualisierung);
 
+            // buttonEnter ist hier unsichtbar, Enter geht an das Sollwertfeld der Zone
+            this.AcceptButton = null;
             toolStripButtonKonfiguration.Visible = true;
             toolStripButtonVisualisierung.Visible = false;
             

@@ -343,6 +343,7 @@ namespace QuaveFen
             panelMitte.Controls.Clear();
             panelMitte.AutoScroll = false;
             panelMitte.Controls.Add(splitContainerMitte);
+            this.AcceptButton = buttonEnter;
 
             // Kopfzeile wie im Designer
             panelKopfZeile.Controls.Remove(buttonSollwert2);

@@ -341,7 +341,10 @@ namespace QuaveFen.Tests
                     Assert.True(Gui.Warte(() => Zone[1].textBoxSollwert.Text == "210" && Zone[1].textBoxProcess.Text == "210"
                                                 && Zone[1].listBoxAlarme.Items.Contains("Status OK")));
 
+                    // Enter as a key press arrives: through the form's key handling first, then KeyUp
                     Zone[0].textBoxSollwert.Text = "230";
+                    Message Taste = Message.Create(Zone[0].textBoxSollwert.Handle, 0x0100, (IntPtr)Keys.Return, IntPtr.Zero);
+                    Zone[0].textBoxSollwert.PreProcessMessage(ref Taste);
                     Programm.Rufe(f, "textBoxSollwert_KeyUp", Zone[0].textBoxSollwert, new KeyEventArgs(Keys.Return));
                     Assert.True(Gui.Warte(() => r.Wert(0x2100) == 230));
 
@@ -367,6 +370,7 @@ namespace QuaveFen.Tests
                     Programm.Klick(f, "toolStripButtonKonfiguration_Click");
                     Assert.True(Mitte.Controls.Contains(f.splitContainerMitte));
                     Assert.Equal(1, Mitte.Controls.Count);
+                    Assert.Same(F<Button>(f, "buttonEnter"), f.AcceptButton);
                 });
         }
 
