@@ -78,7 +78,7 @@ namespace QuaveFen
             int[] ip = new int[5];
 
             string[] parse = textBoxIP.Text.Split('.');
-            if (parse.Length < 4) return false;
+            if (parse.Length != 4) return false;
 
             for (int i = 0; i < 4; i++)
             {
@@ -172,7 +172,7 @@ namespace QuaveFen
 
         private void okButton_Click_1(object sender, EventArgs e)
         {
-            if (!CheckIPAddress())
+            if (radioButtonTCP.Checked && !CheckIPAddress())
             {
                 string message = String.Format("Die Formatierung der IP-Adresse ist fehlerhaft '{0}'", textBoxIP.Text);
                 MessageBox.Show(this, message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -273,7 +273,8 @@ namespace QuaveFen
                 comboBoxCOMx.Items.Add("COM" + i.ToString());
             }
             selected = comboBoxCOMx.FindString(this.PortName);
-            comboBoxCOMx.SelectedIndex = selected;
+            // a saved port that is not listed selects the first one, so OK always has a port
+            comboBoxCOMx.SelectedIndex = Math.Max(selected, 0);
 
             //Regleradresse
             for (int i = 1; i < 256; i++)

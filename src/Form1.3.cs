@@ -249,12 +249,12 @@ namespace QuaveFen
 			catch (FormatException)
 			{
 				// short.MinValue is the sentinel that ValidateTextBox reports as a format error,
-				// so an overflow is shown the same way as text that does not parse.
+				// and short.MaxValue the one for a number too large.
 				Zahl = short.MinValue;
 			}
 			catch (OverflowException)
 			{
-				Zahl = short.MinValue;
+				Zahl = short.MaxValue;
 			}
 			ValidateTextBox(Zahl, 0);
 		}

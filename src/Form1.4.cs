@@ -80,6 +80,8 @@ namespace QuaveFen
 
             // Old zone windows are removed first, so the control index in panelMitte again equals
             // the zone index.
+            for (int i = panelMitte.Controls.Count - 1; i >= 0; i--)
+                if (panelMitte.Controls[i] is EinFenster) panelMitte.Controls[i].Dispose();
             panelMitte.Controls.Clear();    // Alte Zonen löschen
             panelMitte.AutoScroll = true;
 
@@ -191,13 +193,11 @@ namespace QuaveFen
                 Temp2 = MaxSpalten;
             }
 
-            // Width uses at most MaxSpalten windows. The row count (MaxZonen + MaxSpalten/2) /
-            // MaxSpalten rounds to the nearest whole row. For example, 6 zones in 4 columns give
-            // (6+2)/4 = 2 rows, 5 zones give (5+2)/4 = 1 row, and 16 zones in 8 columns give
-            // (16+4)/8 = 2 rows. Rows beyond that height are reached through the AutoScroll of
-            // panelMitte.
+            // Width uses at most MaxSpalten windows. The row count (MaxZonen + MaxSpalten - 1) /
+            // MaxSpalten rounds up to whole rows. For example, 6 zones in 4 columns give
+            // (6+3)/4 = 2 rows, 5 zones give (5+3)/4 = 2 rows, and 1 zone gives 1 row.
             this.Size = new System.Drawing.Size(Temp2 * (DummyFenster.Size.Width + 5) + 20,
-                                               (MaxZonen + (MaxSpalten/2))/ (MaxSpalten) * (DummyFenster.Size.Height + 10) + 160);
+                                               (MaxZonen + MaxSpalten - 1)/ (MaxSpalten) * (DummyFenster.Size.Height + 10) + 160);
 
 
 

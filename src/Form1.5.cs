@@ -90,6 +90,8 @@ namespace QuaveFen
                Graphics gr =  Graphics.FromImage(im);
                gr.GetHdc(); gr.ReleaseHdc();
             e.Graphics.DrawImage(im, pt);
+            gr.Dispose();
+            im.Dispose();
             
         }
 
@@ -133,10 +135,11 @@ namespace QuaveFen
         private void LadeIniWerte()
         {
             string IniWertePfad = Path.ChangeExtension(Application.UserAppDataPath + "\\" + Application.ProductName, "bin");
+            Stream openFileStream = null;
             try 
             {
                 // Open the file containing the data that you want to deserialize.
-               Stream openFileStream = File.OpenRead(IniWertePfad);
+               openFileStream = File.OpenRead(IniWertePfad);
                BinaryFormatter deserializer = new BinaryFormatter();
                IniSavePara = (SaveParameter)deserializer.Deserialize(openFileStream);
 
@@ -154,6 +157,8 @@ namespace QuaveFen
                 // Any read or format error keeps the settings already in IniSavePara. The code
                 // below then runs on those settings, so IniSavePara must be set before this call.
                 MeldungsText = Application.ProductName + ".bin created";
+                if (openFileStream != null)
+                    openFileStream.Close();
  
             }
             IniSavePara.InitSerPort(ref SerPort, IniSavePara);

@@ -340,6 +340,8 @@ namespace QuaveFen
             IniSavePara.VisualisierungAktiv = false;
 
             // Zonenfenster entfernen und die Konfiguration wieder einsetzen
+            for (int i = panelMitte.Controls.Count - 1; i >= 0; i--)
+                if (panelMitte.Controls[i] is EinFenster) panelMitte.Controls[i].Dispose();
             panelMitte.Controls.Clear();
             panelMitte.AutoScroll = false;
             panelMitte.Controls.Add(splitContainerMitte);

@@ -198,6 +198,7 @@ namespace QuaveFen
             AuswahlChartElemente Ace = new AuswahlChartElemente(IniSaveParaLokal, ReglerLokal.Zonenzahl);
             Ace.Closed += new EventHandler(AuswahlBeendet);
             Ace.ShowDialog();
+            Ace.Dispose();
         }
 
         // Event, was beim Schließen des Fensters AuswahlChartElente passiert
@@ -321,6 +322,7 @@ namespace QuaveFen
             String PageNr = "printed by EloVision 3 Galrino Industrieelektronik GmbH";
 
             ev.Graphics.DrawString(PageNr, FontCh, Brushes.Black, PosX + 50, PosY);
+            FontCh.Dispose();
         }
 
         private void button2_Click(object sender, EventArgs e)

@@ -1074,9 +1074,9 @@ namespace QuaveFen
                                 }
 
                                 // This carries over scan texts already read for this zone, so that
-                                // reloading values keeps them. When the count equals the zone
-                                // index there is nothing to carry over yet.
-                                if (PL.ParamSatzDaten.Count != ControllerZone)
+                                // reloading values keeps them. When the zone is not stored yet
+                                // there is nothing to carry over.
+                                if (PL.ParamSatzDaten.Count > ControllerZone)
                                     tempPara.ScanTexte = PL.ParamSatzDaten[ControllerZone].ScanTexte;
 
                                 int t = Re.ParameterSatz.IndexOf(PL);
@@ -1756,7 +1756,7 @@ namespace QuaveFen
                     {
                         // Level 0xB and register 0x7D00 are skipped when writing, but the
                         // read-back pass below still reads them for the target zone.
-                        if (PL.EbenenNummer != 0xB && PL.ModbusAdresse != 0x7D00)
+                        if (PL.EbenenNummer != 0xB && PL.ModbusAdresse != 0x7D00 && (PL.Status & ST_REGLER.ST_READ_ONLY) != ST_REGLER.ST_READ_ONLY)
                         {
                             TCP_MBSendPara.StartAdresse = (UInt16)(PL.ModbusAdresse + ZielZone);
                             TCP_MBSendPara.ZusatzInfo = PL.ParamSatzDaten[QuellZone].Wert;

@@ -69,7 +69,8 @@ namespace QuaveFen.Tests
         }
 
         // Job 2: the interface dialog refuses a malformed IP address, chooses RS485 on COM1, saves
-        // the choice and the program connects anew over the serial line.
+        // the choice and the program connects anew over the serial line. A saved port that is not
+        // listed gives the first one, and RS485 is saved whatever the IP box holds.
         [Fact]
         public void J02_SchnittstelleWaehlen()
         {
@@ -88,6 +89,13 @@ namespace QuaveFen.Tests
                     Environment.CurrentDirectory = Ordner;
                     Gui.Dialog("COMSetup", d =>
                     {
+                        Programm.Element<TextBox>(d, "textBoxIP").Text = "";
+                        Programm.Element<RadioButton>(d, "radioButtonSIO").Checked = true;
+                        Programm.Rufe(d, "okButton_Click_1", d, EventArgs.Empty);
+                    });
+                    Gui.Dialog("COMSetup", d =>
+                    {
+                        Programm.Element<RadioButton>(d, "radioButtonTCP").Checked = true;
                         Programm.Element<TextBox>(d, "textBoxIP").Text = "300.1.2";
                         Programm.Rufe(d, "okButton_Click_1", d, EventArgs.Empty);
                         Programm.Element<TextBox>(d, "textBoxIP").Text = "127.0.0.1";
@@ -100,15 +108,19 @@ namespace QuaveFen.Tests
                     MitProgrammOffline(f =>
                     {
                         Programm.Klick(f, "ToolStripButtonSchnittstelleKonfig_Click");
-                        Assert.True(Meldung("300.1.2"), string.Join(" / ", Gui.Meldungen));
                         SaveParameter p = Programm.GespeicherteEinstellungen();
+                        Assert.False(p.TCPAusgewaehlt, string.Join(" / ", Gui.Meldungen));
+                        Assert.Equal("COM1", p.PortName);
+                        Programm.Klick(f, "ToolStripButtonSchnittstelleKonfig_Click");
+                        Assert.True(Meldung("300.1.2"), string.Join(" / ", Gui.Meldungen));
+                        p = Programm.GespeicherteEinstellungen();
                         Assert.False(p.TCPAusgewaehlt);
                         Assert.Equal("COM1", p.PortName);
                         Assert.Equal(19200, p.BaudRate);
                         Assert.EndsWith(" RS", f.Text);
                         // the controller on the serial line is found and its configuration read
                         Assert.True(Gui.Warte(() => Online(f) && F<TextBox>(f, "textBoxHaupt").Text == "R2245", 30000), string.Join(" / ", Gui.Meldungen));
-                    });
+                    }, p => p.PortName = "KEINPORT");
                 }
             }
             finally
@@ -223,12 +235,13 @@ namespace QuaveFen.Tests
         }
 
         // Job 8: the parameters of zone 1 are copied to zone 2 (the stand-in's zones 1-3 form
-        // one group, 4-6 another).
+        // one group, 4-6 another); a read-only zone parameter is left as it is.
         [Fact]
         public void J08_ZoneKopieren()
         {
             using (Regler r = new Regler())
             {
+                r.Simulator.ParameterListe.Find(p => p.Name == "Softstart Haltezeit").Status |= LibraryQuaveFen.ST_REGLER.ST_READ_ONLY;
                 Programm.MitProgramm(r, f =>
                 {
                     Programm.WaehleKnoten(f, "Zone 1");

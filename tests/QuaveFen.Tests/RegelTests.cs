@@ -571,6 +571,30 @@ namespace QuaveFen.Tests
         }
     }
 
+    public class LadeRegelTests
+    {
+        // One zone of an all-equal parameter loads while only its zone 0 is stored: value and
+        // status from the controller, exponent and limits from zone 0.
+        [Fact]
+        public void EineZoneEinesGleichenParameters()
+        {
+            cParameterListe PL = Regel.P("Nachstellzeit", 0x1010, ST_REGLER.ST_ALLEGLEICH, 31, 120);
+            using (Regler r = new Regler())
+            {
+                r.Setze(0x1013, 77);
+                cTCPModbus t = new cTCPModbus { IP_Adresse = "127.0.0.1" };
+                t.Connect_TCP();
+                cRegler Re = new cRegler { Adresse = 1, Zonenzahl = 6 };
+                Re.ParameterSatz.Add(PL);
+                try { t.LadeDatensatz(Re, ST_REGLER.ST_EGAL, 3); }
+                finally { t.cTCPModbus_Closing(); }
+            }
+            cParameterDatensatz Zone3 = PL.ParamSatzDaten.Last();
+            Assert.Equal(77, Zone3.Wert);
+            Assert.Equal(999, Zone3.Max);
+        }
+    }
+
     public class VerbindungsRegelTests
     {
         // A controller whose Modbus TCP is disabled answers with exception code 5: the read says

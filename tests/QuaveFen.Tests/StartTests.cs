@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using Xunit;
 
 namespace QuaveFen.Tests
@@ -25,6 +26,17 @@ namespace QuaveFen.Tests
                 Assert.Equal(new Size(940, 700), f.Size);
                 Programm.Schliesse(f);
             });
+
+            // a settings file that can't be read is written anew on closing (the program is
+            // closed before it connects to the default address)
+            File.WriteAllText(Programm.IniPfad, "kaputt");
+            Gui.Run(() =>
+            {
+                Form1 f = Programm.Starte();
+                Programm.Feld<Timer>(f, "timer3_Zykl_Sio").Stop();
+                Programm.Schliesse(f);
+            });
+            Assert.Equal(new SaveParameter().HauptfensterSize, Programm.GespeicherteEinstellungen().HauptfensterSize);
         }
     }
 }
