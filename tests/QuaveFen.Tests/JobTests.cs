@@ -92,6 +92,7 @@ namespace QuaveFen.Tests
                         Programm.Element<TextBox>(d, "textBoxIP").Text = "";
                         Programm.Element<RadioButton>(d, "radioButtonSIO").Checked = true;
                         Programm.Rufe(d, "okButton_Click_1", d, EventArgs.Empty);
+                        d.Close();
                     });
                     Gui.Dialog("COMSetup", d =>
                     {
