@@ -15,9 +15,9 @@ using Xunit;
 namespace QuaveFen.Tests
 {
     /// <summary>
-    /// One test per job of JOBS.md (job 1: StartTests), each driven as the user does it: the
-    /// handlers called as a click calls them, the worker queue doing the transfers, the
-    /// controller stand-in behind 127.0.0.1 (job 2: behind a pseudo-terminal).
+    /// One test per job of the program (start and closing: StartTests), each driven as the user
+    /// does it: the handlers called as a click calls them, the worker queue doing the transfers,
+    /// the controller stand-in behind 127.0.0.1 (the interface choice: behind a pseudo-terminal).
     /// </summary>
     public class JobTests
     {
@@ -68,11 +68,11 @@ namespace QuaveFen.Tests
             return Ordner.Where(Directory.Exists).Sum(o => Directory.GetFiles(o, "*.pdf").Length);
         }
 
-        // Job 2: the interface dialog refuses a malformed IP address, chooses RS485 on COM1, saves
+        // The interface dialog refuses a malformed IP address, chooses RS485 on COM1, saves
         // the choice and the program connects anew over the serial line. A saved port that is not
         // listed gives the first one, and RS485 is saved whatever the IP box holds.
         [Fact]
-        public void J02_SchnittstelleWaehlen()
+        public void SchnittstelleWaehlen()
         {
             string Ordner = Path.Combine(Path.GetTempPath(), "quavefen-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Ordner);
@@ -133,10 +133,10 @@ namespace QuaveFen.Tests
             }
         }
 
-        // Job 3: online at start with the controller noticed and its configuration read (not its
+        // Online at start with the controller noticed and its configuration read (not its
         // parameters, the option is off), offline when it goes, online again when it is back.
         [Fact]
-        public void J03_OnlineUeberwachung()
+        public void OnlineUeberwachung()
         {
             Regler r = new Regler(true);
             try
@@ -159,10 +159,10 @@ namespace QuaveFen.Tests
             }
         }
 
-        // Job 4: reading the controller builds the tree of levels and zones, the header and the
+        // Reading the controller builds the tree of levels and zones, the header and the
         // sync state.
         [Fact]
-        public void J04_ReglerLesen()
+        public void ReglerLesen()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -182,9 +182,9 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 5: a node lists its parameters with formatted values.
+        // A node lists its parameters with formatted values.
         [Fact]
-        public void J05_ParameterAnzeigen()
+        public void ParameterAnzeigen()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -203,9 +203,9 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 6: a typed value is written with read-back, and what depends on it is reloaded.
+        // A typed value is written with read-back, and what depends on it is reloaded.
         [Fact]
-        public void J06_ParameterAendern()
+        public void ParameterAendern()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -222,9 +222,9 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 7: with the option on, the shown parameters are read again periodically.
+        // With the option on, the shown parameters are read again periodically.
         [Fact]
-        public void J07_ZyklischAktualisieren()
+        public void ZyklischAktualisieren()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -235,10 +235,10 @@ namespace QuaveFen.Tests
                 }, p => { p.AktualisierungParameterErlaubt = true; p.AktualisierungParameterZeit = 1; });
         }
 
-        // Job 8: the parameters of zone 1 are copied to zone 2 (the stand-in's zones 1-3 form
+        // The parameters of zone 1 are copied to zone 2 (the stand-in's zones 1-3 form
         // one group, 4-6 another); a read-only zone parameter is left as it is.
         [Fact]
-        public void J08_ZoneKopieren()
+        public void ZoneKopieren()
         {
             using (Regler r = new Regler())
             {
@@ -262,9 +262,9 @@ namespace QuaveFen.Tests
             }
         }
 
-        // Job 9: after the checks and the confirmation, all parameters go to the controller.
+        // After the checks and the confirmation, all parameters go to the controller.
         [Fact]
-        public void J09_AlleParameterSchreiben()
+        public void AlleParameterSchreiben()
         {
             using (Regler r = new Regler(true))
                 Programm.MitProgramm(r, f =>
@@ -279,9 +279,9 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 10: the configuration is saved to an XML file.
+        // The configuration is saved to an XML file.
         [Fact]
-        public void J10_KonfigurationSpeichern()
+        public void KonfigurationSpeichern()
         {
             string Datei = TempDatei(".xml");
             using (Regler r = new Regler())
@@ -299,9 +299,9 @@ namespace QuaveFen.Tests
             File.Delete(Datei);
         }
 
-        // Job 11: a configuration file is opened: name, tree and values shown, not synchronous.
+        // A configuration file is opened: name, tree and values shown, not synchronous.
         [Fact]
-        public void J11_KonfigurationOeffnen()
+        public void KonfigurationOeffnen()
         {
             string Datei = TempDatei(".xml");
             using (Regler r = new Regler())
@@ -326,9 +326,9 @@ namespace QuaveFen.Tests
             File.Delete(Datei);
         }
 
-        // Job 12: the configuration is printed (to the cups-pdf printer).
+        // The configuration is printed (to the cups-pdf printer).
         [Fact]
-        public void J12_Drucken()
+        public void Drucken()
         {
             int Vorher = AnzahlPdf();
             using (Regler r = new Regler())
@@ -340,10 +340,10 @@ namespace QuaveFen.Tests
             Assert.True(SpinWait.SpinUntil(() => AnzahlPdf() > Vorher, 60000));
         }
 
-        // Job 13: the process view: tiles with the zones' values, setpoint entry, zone off,
+        // The process view: tiles with the zones' values, setpoint entry, zone off,
         // self-tuning, setpoint 2, alarm reset, and back to the configuration.
         [Fact]
-        public void J13_Prozessansicht()
+        public void Prozessansicht()
         {
             using (Regler r = new Regler(true))
                 Programm.MitProgramm(r, f =>
@@ -388,9 +388,9 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 14: a tile opens its zone's configuration: the tree of that zone alone.
+        // A tile opens its zone's configuration: the tree of that zone alone.
         [Fact]
-        public void J14_ZonenKonfiguration()
+        public void ZonenKonfiguration()
         {
             using (Regler r = new Regler(true))
                 Programm.MitProgramm(r, f =>
@@ -418,10 +418,10 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 15: recording: switched on, plotted in the recording window (lines chosen, zoom
+        // Recording: switched on, plotted in the recording window (lines chosen, zoom
         // reset), saved as XML, shown as text, printed; switched off.
         [Fact]
-        public void J15_Aufzeichnung()
+        public void Aufzeichnung()
         {
             string Datei = TempDatei(".xml");
             using (Regler r = new Regler(true))
@@ -489,10 +489,10 @@ namespace QuaveFen.Tests
             File.Delete(Datei);
         }
 
-        // Job 16: a zone-names file names the tree's nodes and the configuration, and is
+        // A zone-names file names the tree's nodes and the configuration, and is
         // remembered for the next start.
         [Fact]
-        public void J16_Zonennamen()
+        public void Zonennamen()
         {
             string Datei = TempDatei(".xml");
             cZonenTexte Namen = new cZonenTexte();
@@ -512,9 +512,9 @@ namespace QuaveFen.Tests
             File.Delete(Datei);
         }
 
-        // Job 17: the options dialog sets the periodic refresh and the read at start; saved.
+        // The options dialog sets the periodic refresh and the read at start; saved.
         [Fact]
-        public void J17_Optionen()
+        public void Optionen()
         {
             MitProgrammOffline(f =>
             {
@@ -533,9 +533,9 @@ namespace QuaveFen.Tests
             Assert.False(Gespeichert.AutoLoadAtStart);
         }
 
-        // Job 18: German chosen, the next start is German; English chosen back.
+        // German chosen, the next start is German; English chosen back.
         [Fact]
-        public void J18_Sprache()
+        public void Sprache()
         {
             try
             {
@@ -556,9 +556,9 @@ namespace QuaveFen.Tests
             }
         }
 
-        // Job 19: the controller's data in a message.
+        // The controller's data in a message.
         [Fact]
-        public void J19_ReglerInfo()
+        public void ReglerInfo()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -571,10 +571,10 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 20: the release code locks the input (a wrong code changes nothing); locked input
+        // The release code locks the input (a wrong code changes nothing); locked input
         // refuses an edit.
         [Fact]
-        public void J20_Freigabe()
+        public void Freigabe()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -597,10 +597,10 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 21: after the question, the controller is set to its factory values; the data shown
+        // After the question, the controller is set to its factory values; the data shown
         // is then no longer synchronous.
         [Fact]
-        public void J21_Werkseinstellung()
+        public void Werkseinstellung()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -612,9 +612,9 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 22: an unlock code is refused (here for its length) and nothing is unlocked.
+        // An unlock code is refused (here for its length) and nothing is unlocked.
         [Fact]
-        public void J22_Freischaltcode()
+        public void Freischaltcode()
         {
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
@@ -629,9 +629,9 @@ namespace QuaveFen.Tests
                 });
         }
 
-        // Job 23: information (product and version) and help (the file beside the program).
+        // Information (product and version) and help (the file beside the program).
         [Fact]
-        public void J23_InformationUndHilfe()
+        public void InformationUndHilfe()
         {
             MitProgrammOffline(f =>
             {
@@ -659,9 +659,9 @@ namespace QuaveFen.Tests
             });
         }
 
-        // Job 24: a running read is cancelled; the buttons come back and the next read works.
+        // A running read is cancelled; the buttons come back and the next read works.
         [Fact]
-        public void J24_Abbrechen()
+        public void Abbrechen()
         {
             using (Regler r = new Regler(true))
                 Programm.MitProgramm(r, f =>

@@ -7,7 +7,7 @@ namespace QuaveFen.Tests
 {
     public class StartTests
     {
-        // Job 1: the window opens with the settings saved last time and saves them on closing.
+        // The window opens with the settings saved last time and saves them on closing.
         [Fact]
         public void StartUndSchliessenSpeichertUndLiestEinstellungen()
         {
