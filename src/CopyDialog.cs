@@ -65,7 +65,7 @@ namespace QuaveFen
                     // Started once per queued job; never started when nothing is checked.
                     Hauptanw.StarteProcessBar();
                     // Source zone is AktZone, target is ZAkt.
-                    Hauptanw.SioQueue.Enqueue(new LibraryQuaveFen.BW_Object(LibraryQuaveFen.BW_AKTION.e3_KOPIEREPARAMZONE, Hauptanw.AktZone, 0, 0, null, ZAkt));  // zu kopierende Zone
+                    Hauptanw.SioQueue.Enqueue(new LibraryQuaveFen.BW_Object(LibraryQuaveFen.BW_AKTION.BW_ZONE_KOPIEREN, Hauptanw.AktZone, 0, 0, null, ZAkt));  // zu kopierende Zone
                 }
             }
             this.Close();

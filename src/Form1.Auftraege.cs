@@ -146,7 +146,7 @@ namespace QuaveFen
             MeldungsText = LocRM.GetString("StrListeLaden");
             Regler = InitialisiereParameterListe(SerPort, Regler);
             // Set only after the list was built. If InitialisiereParameterListe throws, the flag
-            // stays false, and a restart after a communication error does a full load again.
+            // stays false, and the zone configuration load does a full load again.
             ParameterListeInitiallisiert = true;
             MeldungsText = LocRM.GetString("StrParaDatenLesen");
             Regler = LadeDatensatz(SerPort, Regler, ST_REGLER.ST_EGAL, -1, 0);
@@ -269,7 +269,7 @@ namespace QuaveFen
                 }
                 switch (ArgObj.Aktion)
                 {
-                    case BW_AKTION.BW_1_NEUSTART_NACH_KOMMUNIKATIONSFEHLER:
+                    case BW_AKTION.BW_ZONENKONFIG_LADEN:
                         if (!ParameterListeInitiallisiert)
                         {
                             LadeAlleParameter();
@@ -315,7 +315,7 @@ namespace QuaveFen
                         }
                         TryToConnect = false;
                         break;
-                    case BW_AKTION.BW_2_ZUSATZFUNKTION_EINFUEGEN:
+                    case BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN:
                         // ArgObj.Value is both the input and, through ref, the result. The
                         // completion handler reads the result from ResultObj.Value.
                         UebertrageWert(ArgObj.Value, ArgObj.ModbusAdr, SerPort, Regler, ref ArgObj.Value);
@@ -323,7 +323,7 @@ namespace QuaveFen
                     case BW_AKTION.BW_DATEN_UEBERSICHT_INIT:
                         InitUebersicht();
                         break;
-                    case BW_AKTION.BW_1_ZUSATZFUNKTION_EINFUEGEN:
+                    case BW_AKTION.BW_PARAMETERWERT_UEBERTRAGEN:
                         UebertrageWert(ArgObj.Value, ArgObj.ModbusAdr, SerPort, Regler, ref ArgObj.Value);
                         break;
                     case BW_AKTION.BW_ZONE_KOPIEREN:
@@ -486,7 +486,7 @@ namespace QuaveFen
 
                     splitContainerMitte.Enabled = true;
                     break;
-                case BW_AKTION.BW_1_NEUSTART_NACH_KOMMUNIKATIONSFEHLER:
+                case BW_AKTION.BW_ZONENKONFIG_LADEN:
                     ToolStripsAktivieren();
                     timer4_Progressbar.Stop();
 
@@ -555,7 +555,7 @@ namespace QuaveFen
 
                     ZyklischeBearbeitungEnde();
                     break;
-                case BW_AKTION.BW_2_ZUSATZFUNKTION_EINFUEGEN:
+                case BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN:
                     timer4_Progressbar.Stop();
                     if (ResultObj.Status != 1)
                     {
@@ -601,7 +601,7 @@ namespace QuaveFen
                 case BW_AKTION.BW_DEZENTRALE_DATEN_SCHREIBEN:
                     timer4_Progressbar.Stop();
                     break;
-                case BW_AKTION.BW_1_ZUSATZFUNKTION_EINFUEGEN:
+                case BW_AKTION.BW_PARAMETERWERT_UEBERTRAGEN:
                     timer4_Progressbar.Stop();
                     // Assumes the grid's current row is still the row that was edited. The hidden
                     // Index and Exp columns give the parameter index and the exponent.

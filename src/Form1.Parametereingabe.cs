@@ -556,9 +556,9 @@ namespace QuaveFen
 						// General configuration refreshes the ST_KONFPAR parameters with zone 0;
 						// otherwise all parameters of AktZone are refreshed.
 						if (AktAllgemein)		// allgemeine Konfiguration
-							SioQueue.Enqueue(new BW_Object(BW_AKTION.AktualisiereParameter, 0, 0, ST_REGLER.ST_KONFPAR, null, 0));
+							SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_1_ZONENWERT_LESEN, 0, 0, ST_REGLER.ST_KONFPAR, null, 0));
 						else
-							SioQueue.Enqueue(new BW_Object(BW_AKTION.AktualisiereParameter, 0, 0, ST_REGLER.ST_EGAL, null, AktZone));
+							SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_1_ZONENWERT_LESEN, 0, 0, ST_REGLER.ST_EGAL, null, AktZone));
 					} // Plagegeist
 				}
 			} // end: wenn Online oder Synchron
@@ -570,14 +570,14 @@ namespace QuaveFen
 			if (IniSavePara.TCPAusgewaehlt && !TryToConnect && !TCP_MB.Is_TCP_Connected())
             {   // Durch Abfrage von TCPAusgewaehlt soll bei Einzelbetrieb (rs485) die Verbindung nicht abgefragt werden.
                 SioQueue.Clear();
-                SioQueue.Enqueue(new BW_Object(BW_AKTION.TCP_NeueVerbindung, 0, 0, 0, null, 0));
+                SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_TCP_OPEN, 0, 0, 0, null, 0));
                 Console.WriteLine("Queue neue Verbindung");
 			}
 			// A status check is queued only when the queue is empty and the worker is idle, so
 			// these checks never pile up.
 			if ((SioQueue.Count == 0) && (!backgroundWorker1.IsBusy))
 			{
-				SioQueue.Enqueue(new BW_Object(BW_AKTION.PruefeStatus, 0, 0, 0, null, 0));
+				SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_ZYKLISCH, 0, 0, 0, null, 0));
 			}
 
 		} // end timer3_Tick
@@ -610,7 +610,7 @@ namespace QuaveFen
                     }
 					else
 					{
-						SioQueue.Enqueue(new BW_Object(BW_AKTION.ReglerDatenLesen, 0, 0, 0, null, 0));
+						SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_KONFIG_LADEN, 0, 0, 0, null, 0));
 					}
 					// The new ID is stored in both cases, and the early return skips the process
 					// image for this call.
@@ -732,7 +732,7 @@ namespace QuaveFen
 			splitContainerMitte.Enabled = false; //damit man nicht verschieben kann.
 			timer4_Progressbar.Start();		//wird während des Übertragens gebraucht.
 			
-			SioQueue.Enqueue(new BW_Object(BW_AKTION.ReglerDatenSchreiben, 0, 0, 0, null, 0));
+			SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_ALLE_PARAMETER_SCHREIBEN, 0, 0, 0, null, 0));
 		}
 
 			/// <summary>

@@ -231,7 +231,7 @@ namespace QuaveFen
             LoCOMsetup.ShowDialog();
             TCP_MB.IP_Adresse = IniSavePara.IP_Adresse;
             // The queued init picks up the new connection settings.
-            SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_INIT, 0, 0, 0, null));
+            SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_TCP_OPEN, 0, 0, 0, null));
            
             LadeKopfZeile();
 
@@ -738,31 +738,31 @@ namespace QuaveFen
 
         private void LadeAbhaengigeParameter(ushort Status, Int16 ZoneAkt)
         {
-            BW_Object Bw1 = new BW_Object(BW_AKTION.BW_0, 0, 0, 0, null);
-            BW_Object Bw2 = new BW_Object(BW_AKTION.BW_0, 0, 0, 0, null);
+            BW_Object Bw1 = new BW_Object(BW_AKTION.BW_KEINE_AKTION, 0, 0, 0, null);
+            BW_Object Bw2 = new BW_Object(BW_AKTION.BW_KEINE_AKTION, 0, 0, 0, null);
             // Flags für Abhängige Aktionen aus Parameterwert Status übernehmen
             Bw2.ParameterStatus = Status;
             // Only one reload applies, in the order ST_LDNEU, ST_LDALL, ST_LDZONE. With ST_LDNEU,
             // Bw1 is queued before Bw2 so that it runs first.
             if ((Status & ST_REGLER.ST_LDNEU) != 0)
             {
-                Bw1.Aktion = BW_AKTION.BW_LADA_NEU;
-                Bw2.Aktion = BW_AKTION.BW_LADE_ALL;
+                Bw1.Aktion = BW_AKTION.BW_KONFIG_LADEN;
+                Bw2.Aktion = BW_AKTION.BW_ALLE_PARAMETER_LESEN;
             }
             else if ((Status & ST_REGLER.ST_LDALL) != 0)
             {
-                Bw2.Aktion = BW_AKTION.BW_LADE_WERTE;
+                Bw2.Aktion = BW_AKTION.BW_ABHAENGIGE_DATEN_NEU;
             }
             else if ((Status & ST_REGLER.ST_LDZONE) != 0)
             {
-                Bw2.Aktion = BW_AKTION.BW_LADE_ZONE;
+                Bw2.Aktion = BW_AKTION.BW_PARAMETERWERT_LESEN;
                 Bw2.Zone = ZoneAkt;
             }
-            if (Bw2.Aktion != BW_AKTION.BW_0)
+            if (Bw2.Aktion != BW_AKTION.BW_KEINE_AKTION)
             {
                 StarteProcessBar();
                 timer4_Progressbar.Start();
-                if (Bw1.Aktion != BW_AKTION.BW_0)
+                if (Bw1.Aktion != BW_AKTION.BW_KEINE_AKTION)
                 {
                     SioQueue.Enqueue(Bw1);
                 }
@@ -801,7 +801,7 @@ namespace QuaveFen
                     // zero-based zone is added to the base address.
                     ushort ModbusAdresse = (ushort)(PL.ModbusAdresse + AktZone);
                     splitContainerMitte.Enabled = false;
-                    SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_SCHREIBE, (Int16)(numericUpDownEinst.Value), ModbusAdresse,0, null));
+                    SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_PARAMETERWERT_UEBERTRAGEN, (Int16)(numericUpDownEinst.Value), ModbusAdresse,0, null));
                 }
             }
             catch (Exception ex)

@@ -58,7 +58,7 @@ namespace QuaveFen
             FloatToShortTemp = Convert.ToInt16(wert);
             // The write is only queued and is carried out later by whatever processes SioQueue, so
             // no result or error comes back here.
-            SioQueue.Enqueue(new BW_Object(BW_AKTION.SET_SHARED_REGISTER, FloatToShortTemp, (ushort)Temp, 0, null, 0));
+            SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN, FloatToShortTemp, (ushort)Temp, 0, null, 0));
         }
 
 
@@ -204,7 +204,7 @@ namespace QuaveFen
             // The display request is queued only when a controller is attached.
             if (ReglerAktAngeschlossen != null)
             {
-                SioQueue.Enqueue(new BW_Object(BW_AKTION.VIS_ANZEIGE, 0, 0, 0, null, 0));
+                SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_DATEN_UEBERSICHT_INIT, 0, 0, 0, null, 0));
             }
 
 
@@ -659,7 +659,7 @@ namespace QuaveFen
 
                 int Zone = TempTagClass.Zone;
 
-                // The dialog title, ZoneKonfig and the KONFIG_LADEN request use the one-based zone
+                // The dialog title, ZoneKonfig and the BW_ZONENKONFIG_LADEN request use the one-based zone
                 // number, while the register writes in this file use the zero-based index.
                 Zone += 1;
 
@@ -676,7 +676,7 @@ namespace QuaveFen
                 ZoneKonfig = Zone;
                 StarteProcessBar();
                 panelRechts.Visible = false;
-                SioQueue.Enqueue(new BW_Object(BW_AKTION.KONFIG_LADEN, 0, 0, 0, null, (short)Zone));
+                SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_ZONENKONFIG_LADEN, 0, 0, 0, null, (short)Zone));
                 KonfigFenster.ShowDialog();
                 InitTreeView();
             }
@@ -729,7 +729,7 @@ namespace QuaveFen
                 }
 
 
-                SioQueue.Enqueue(new BW_Object(BW_AKTION.SET_PARA, wert, ParaIndex, 0, null, 0));
+                SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_DEZENTRALE_DATEN_SCHREIBEN, wert, ParaIndex, 0, null, 0));
 
             }
             else
@@ -764,7 +764,7 @@ namespace QuaveFen
 				// written is always 32767.
 				UInt16 ParaIndex = (UInt16)(Zone + 40192);
 
-                SioQueue.Enqueue(new BW_Object(BW_AKTION.SET_PARA, 32767, ParaIndex, 0, null, 0));
+                SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_DEZENTRALE_DATEN_SCHREIBEN, 32767, ParaIndex, 0, null, 0));
             }
             else
             {
@@ -848,7 +848,7 @@ namespace QuaveFen
                     // 1 gives 8449.
                     ParaIndex = (UInt16)(Zone + 8448);
 
-                    SioQueue.Enqueue(new BW_Object(BW_AKTION.SET_SHARED_REGISTER, wert, ParaIndex, 0, null, 0));
+                    SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN, wert, ParaIndex, 0, null, 0));
 
                 }
 
@@ -910,12 +910,12 @@ namespace QuaveFen
 				// opposite of Sollwert2Aktiv. The flag itself is not changed here, so the button
 				// colour changes only when setzeZone runs with an updated flag.
 				UInt16 ParaIndex = 53013;
-                SioQueue.Enqueue(new BW_Object(BW_AKTION.SET_SHARED_REGISTER, 0, ParaIndex, 0, null, 0));
+                SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN, 0, ParaIndex, 0, null, 0));
             }
             else
             {
 				UInt16 ParaIndex = 53013;
-                SioQueue.Enqueue(new BW_Object(BW_AKTION.SET_SHARED_REGISTER, 1, ParaIndex, 0, null, 0));
+                SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN, 1, ParaIndex, 0, null, 0));
             }
         }
 		/* ======================================== */

@@ -671,9 +671,9 @@ namespace QuaveFen
 
             timer4_Progressbar.Start();
 
-            // The queue is FIFO, so the parameter count is read before the variable groups.
-            SioQueue.Enqueue(new BW_Object(BW_AKTION.MbReadParaAnzahl, 0, 0, 0));
-            SioQueue.Enqueue(new BW_Object(BW_AKTION.MbReadVarGruppen, 0, 0, 0));
+            // Two empty jobs; the worker does nothing for them.
+            SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_KEINE_AKTION, 0, 0, 0));
+            SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_KEINE_AKTION, 0, 0, 0));
             TCP_MB.IP_Adresse = IniSavePara.IP_Adresse;
 
             timer3_Zykl_Sio.Start();  //Timer starten der erst nach Updaten der Komm-Init-Daten  Daten holt  (Move)

@@ -175,12 +175,12 @@ namespace LibraryQuaveFen
     }
 
     /// <summary>
-    /// Aufträge des Backgroundworkers; die weiteren Namen der Aufrufer stehen für denselben Auftrag
+    /// Aufträge des Backgroundworkers
     /// </summary>
     public enum BW_AKTION
     {
         BW_KEINE_AKTION,
-        BW_1_NEUSTART_NACH_KOMMUNIKATIONSFEHLER,
+        BW_ZONENKONFIG_LADEN,
         BW_ALLE_PARAMETER_LESEN,
         BW_ABHAENGIGE_DATEN_NEU,
         BW_PARAMETERWERT_LESEN,
@@ -189,34 +189,14 @@ namespace LibraryQuaveFen
         BW_KONFIG_LADEN,
         BW_ZYKLISCH,
         BW_TCP_OPEN,
-        BW_2_ZUSATZFUNKTION_EINFUEGEN,
+        BW_PROZESSWERT_UEBERTRAGEN,
         BW_DATEN_UEBERSICHT_INIT,
-        BW_1_ZUSATZFUNKTION_EINFUEGEN,
+        BW_PARAMETERWERT_UEBERTRAGEN,
         BW_ZONE_KOPIEREN,
         BW_ALLE_ZONEN_KOPIEREN,
         BW_DEZENTRALE_DATEN_SCHREIBEN,
         BW_LIZENZ_SCHREIBEN,
-        BW_WERKSEINSTELLUNG_SETZEN,
-
-        BW_0 = BW_KEINE_AKTION,
-        MbReadParaAnzahl = BW_KEINE_AKTION,
-        MbReadVarGruppen = BW_KEINE_AKTION,
-        TCP_NeueVerbindung = BW_TCP_OPEN,
-        BW_INIT = BW_TCP_OPEN,
-        PruefeStatus = BW_ZYKLISCH,
-        AktualisiereParameter = BW_1_ZONENWERT_LESEN,
-        ReglerDatenLesen = BW_KONFIG_LADEN,
-        ReglerDatenSchreiben = BW_ALLE_PARAMETER_SCHREIBEN,
-        KONFIG_LADEN = BW_1_NEUSTART_NACH_KOMMUNIKATIONSFEHLER,
-        SET_SHARED_REGISTER = BW_2_ZUSATZFUNKTION_EINFUEGEN,
-        SET_PARA = BW_DEZENTRALE_DATEN_SCHREIBEN,
-        VIS_ANZEIGE = BW_DATEN_UEBERSICHT_INIT,
-        BW_LADA_NEU = BW_KONFIG_LADEN,
-        BW_LADE_ALL = BW_ALLE_PARAMETER_LESEN,
-        BW_LADE_WERTE = BW_ABHAENGIGE_DATEN_NEU,
-        BW_LADE_ZONE = BW_PARAMETERWERT_LESEN,
-        BW_SCHREIBE = BW_1_ZUSATZFUNKTION_EINFUEGEN,
-        e3_KOPIEREPARAMZONE = BW_ZONE_KOPIEREN
+        BW_WERKSEINSTELLUNG_SETZEN
     }
 
     /// <summary>
