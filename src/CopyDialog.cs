@@ -63,7 +63,7 @@ namespace QuaveFen
                 if ((Hauptanw.AktZone != ZAkt) && ListenZonen.Contains(ZAkt) && checkedListBoxZonen.GetItemChecked(ListenZonen.IndexOf(ZAkt)))
                 {
                     // Started once per queued job; never started when nothing is checked.
-                    Hauptanw.StarteProcessBar();
+                    Hauptanw.StarteProgressBar();
                     // Source zone is AktZone, target is ZAkt.
                     Hauptanw.SioQueue.Enqueue(new LibraryQuaveFen.BW_Object(LibraryQuaveFen.BW_AKTION.BW_ZONE_KOPIEREN, Hauptanw.AktZone, 0, 0, null, ZAkt));  // zu kopierende Zone
                 }

@@ -130,7 +130,7 @@ namespace QuaveFen
 #pragma warning restore 612
         }
 
-        public void StarteProcessBar()
+        public void StarteProgressBar()
         {
             ToolStripsDeaktivieren();
             splitContainerMitte.Enabled = false;

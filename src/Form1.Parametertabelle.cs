@@ -760,7 +760,7 @@ namespace QuaveFen
             }
             if (Bw2.Aktion != BW_AKTION.BW_KEINE_AKTION)
             {
-                StarteProcessBar();
+                StarteProgressBar();
                 timer4_Progressbar.Start();
                 if (Bw1.Aktion != BW_AKTION.BW_KEINE_AKTION)
                 {

@@ -674,7 +674,7 @@ namespace QuaveFen
                 // The zone number and the load request must be in place before ShowDialog blocks.
                 // The tree view is rebuilt only after the dialog has closed.
                 ZoneKonfig = Zone;
-                StarteProcessBar();
+                StarteProgressBar();
                 panelRechts.Visible = false;
                 SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_ZONENKONFIG_LADEN, 0, 0, 0, null, (short)Zone));
                 KonfigFenster.ShowDialog();
