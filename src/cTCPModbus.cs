@@ -137,8 +137,6 @@ namespace QuaveFen
             // This is the Modbus CRC-16: start value 0xFFFF and reflected polynomial 0xA001, with
             // the bits of each byte processed lowest first.
             ushort wertCRC = 0xFFFF;
-            byte wHi = 0xFF;
-            byte wLo = 0xFF;
 
             // The last two bytes of the given length are left out, because they are the slot the
             // CRC occupies in a frame. A call with Laenge 9 covers indexes Start to Start + 6.
@@ -160,8 +158,8 @@ namespace QuaveFen
             }
             // The low byte goes to CRC[0] and the high byte to CRC[1], the order in which a Modbus
             // RTU frame carries the CRC.
-            CRC[1] = wHi = (byte)((wertCRC >> 8) & 0x00FF);	// Highbyte
-            CRC[0] = wLo = (byte)((wertCRC) & 0x00FF); 		// Lowbyte
+            CRC[1] = (byte)((wertCRC >> 8) & 0x00FF);	// Highbyte
+            CRC[0] = (byte)((wertCRC) & 0x00FF); 		// Lowbyte
         }
 
         /*
@@ -248,12 +246,12 @@ namespace QuaveFen
 
         /*
         ==========================================================================
-        || Name: Conv2DezToStringBuf                                           ||
+        || Name: Conv2HexToStringBuf                                           ||
         || Parameter: Input 1 Byte                                               ||
         || Beschreibung: Wandelt ein Byte in zwei Hex-Zeichen mit Leerzeichen    ||
         ==========================================================================
         */
-        protected String Conv2DezToStringBuf(byte Input)
+        protected String Conv2HexToStringBuf(byte Input)
         {
             // 0x3C gives "3C ". Every byte value yields exactly three characters.
             char[] hex = {'0', '1', '2', '3', '4', '5', '6', '7',
@@ -283,12 +281,12 @@ namespace QuaveFen
         || Name: WriteReadBuffer                                               ||
         || Parameter: TCP_ModbusSendeParameter: Send Daten im Struct     ||
         ||            Laenge Datenlänge, Modbusframe                             ||
-        ||            Status kurz Langform der Rückmeldung(initialisieren)       ||
+        ||            Rueckmeldeform kurz/Langform der Rückmeldung               ||
         || Rückgibt: d rückempfangene Daten                                      ||
         || Beschreibung: Hauptschreib/leseroutine für MB                         ||
         ==========================================================================					  
         */
-        public byte[] WriteReadBuffer(TCP_ModbusSendeParameter TCP_MBSendPara, ref int Laenge, int Status = 0)
+        public byte[] WriteReadBuffer(TCP_ModbusSendeParameter TCP_MBSendPara, ref int Laenge, int Rueckmeldeform = MyConst.NO_FUNC)
         {
             byte[] Message;
             byte[] d = null;
@@ -327,12 +325,12 @@ namespace QuaveFen
                     LizenzierungAnzeigen = true;
 
                 //Überprüfung auf Rückmeldelängen
-                if (Status == MyConst.NO_FUNC)
+                if (Rueckmeldeform == MyConst.NO_FUNC)
                 {
                     //  Z.B. 01 03 06 00 03 00 64 00 02 00 02 00 02 => 02 = 13-2 
                     Laenge = (d[2] + 2);
                 }
-                else   //Bei longform ist die Länge immer 5
+                else   //Bei Kurzform ist die Länge immer 5
                     Laenge = 5;
 
             }
@@ -500,19 +498,19 @@ namespace QuaveFen
         ==========================================================================
         || Name: Unicode2bytesToString                                         ||
         || Parameter: Start Startadresse im Empfangspuffer                       ||
-        ||            Laenge Endposition im Empfangspuffer                       ||
+        ||            Ende Endposition im Empfangspuffer                         ||
         ||            bufferb Empfangspuffer                                     ||
         || Ergebnis : Der zusammengesetzte Text                                  ||
         || Beschreibung: Zerlegt Unicode-String und gibt ihn zurück              ||
         ==========================================================================
         */
-        private string Unicode2bytesToString(int Start, int Laenge, byte[] bufferb)
+        private string Unicode2bytesToString(int Start, int Ende, byte[] bufferb)
         {
             StringBuilder Otext = new StringBuilder();
             char b = '\0';
 
             //Schleife über Puffer
-            for (int i = Start; i < Laenge; i++)
+            for (int i = Start; i < Ende; i++)
             {
                 b = (char)(bufferb[i++] << 8);
                 b |= (char)(bufferb[i]);
@@ -552,8 +550,8 @@ namespace QuaveFen
             // apart.
             try
             {
-                TCP_MBSendPara.StartAdresse = (UInt16)0x0000;
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                TCP_MBSendPara.StartAdresse = 0x0000;
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 // The reply has a fixed layout from byte 3: type word, status byte, zone count, a
                 // six-byte ident at 7 to 12, then words from 15. Bytes 13 and 14 are not read. A
@@ -589,7 +587,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw (new Exception(LocRM.GetString("StrKeinenReglerGefunden") + " \n" + x.Message.ToString()));
+                throw (new Exception(LocRM.GetString("StrKeinenReglerGefunden") + " \n" + x.Message));
             }
 
             return Re;
@@ -615,7 +613,7 @@ namespace QuaveFen
 
             try
             {
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 // Three registers are read from 0xCF02. The first and third are stored, and the
                 // second (d[5], d[6]) is skipped.
@@ -628,7 +626,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw (new Exception(LocRM.GetString("StrKonnteAlKonfNichtLesen") + "\n" + x.Message.ToString()));
+                throw (new Exception(LocRM.GetString("StrKonnteAlKonfNichtLesen") + "\n" + x.Message));
             }
 
             return (Re);
@@ -656,7 +654,7 @@ namespace QuaveFen
 
             try
             {
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
                 int z = 0;
                 int i = 3;
                 while (z < Re.Zonenzahl)
@@ -674,7 +672,7 @@ namespace QuaveFen
 
             catch (Exception x)
             {
-                throw (new Exception(LocRM.GetString("StrKonnteAlKonfNichtLesen") + "\n" + x.Message.ToString()));
+                throw (new Exception(LocRM.GetString("StrKonnteAlKonfNichtLesen") + "\n" + x.Message));
             }
 
             return (Re);
@@ -701,7 +699,7 @@ namespace QuaveFen
 
             try
             {
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
                 int z = 0;
                 int i = 3;
                 while (z < Re.Zonenzahl)
@@ -717,7 +715,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw (new Exception(LocRM.GetString("StrKonnteAlKonfNichtLesen") + "\n" + x.Message.ToString()));
+                throw (new Exception(LocRM.GetString("StrKonnteAlKonfNichtLesen") + "\n" + x.Message));
             }
 
             return (Re);
@@ -745,8 +743,8 @@ namespace QuaveFen
         */
         public bool PruefeKommunikation(cRegler Re, Int16 RemoteZeit)
         {
-            UInt16 ModbusFunktion = 3; //3er Funktion
-            byte Adresse = (Byte)Convert.ToByte(Re.Adresse);
+            UInt16 ModbusFunktion = MyConst.MB_COMMAND_003_READ_PARAM; //3er Funktion
+            byte Adresse = Convert.ToByte(Re.Adresse);
             UInt16 HeartBeatRegister = 0xAA55;
             UInt16 wRemoteZeit = (UInt16)RemoteZeit;
 
@@ -803,7 +801,7 @@ namespace QuaveFen
 
             try
             {
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
                 IdentNum = HexbyteToString(7, 6, d);                               //Identnummer
             }
             catch (Exception)
@@ -849,7 +847,7 @@ namespace QuaveFen
                     TCP_MBSendPara.StartAdresse = IndexZaehler++;
 
                     //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                    byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0); //ParameterList
+                    byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC); //ParameterList
 
                     cParameterListe tempPara = new cParameterListe();
                     // Laenge is d[2] + 2 here, so the end index works out to d[2] + 3, just past
@@ -937,7 +935,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw (new Exception(LocRM.GetString("StrFehleInitParaList") + "\n" + x.Message.ToString()));
+                throw (new Exception(LocRM.GetString("StrFehleInitParaList") + "\n" + x.Message));
             }
 
             return Re;
@@ -1025,7 +1023,7 @@ namespace QuaveFen
                                 TCP_MBSendPara.StartAdresse = (UInt16)(PL.ModbusAdresse + ControllerZone);
 
                                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
                                 // This keeps at least 5 ms between consecutive requests to the
                                 // controller.
                                 System.Threading.Thread.Sleep(5);
@@ -1079,15 +1077,13 @@ namespace QuaveFen
                                 if (PL.ParamSatzDaten.Count > ControllerZone)
                                     tempPara.ScanTexte = PL.ParamSatzDaten[ControllerZone].ScanTexte;
 
-                                int t = Re.ParameterSatz.IndexOf(PL);
-
                                 // When zones are loaded from 0 upward, a missing zone is the next
                                 // index and can be appended, which keeps ParamSatzDaten[zone]
                                 // aligned with the zone number.
                                 if (PL.ParamSatzDaten.Count <= ControllerZone)
                                     PL.ParamSatzDaten.Add(tempPara);
                                 else
-                                    Re.ParameterSatz[t].ParamSatzDaten[ControllerZone] = tempPara;
+                                    PL.ParamSatzDaten[ControllerZone] = tempPara;
                             }
                         }
                         else
@@ -1101,7 +1097,7 @@ namespace QuaveFen
                                 TCP_MBSendPara.StartAdresse = (UInt16)(PL.ModbusAdresse + ControllerZone);
 
                                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
                                 System.Threading.Thread.Sleep(5);
 
                                 if ((d[1] & 0x80) != 0)
@@ -1134,13 +1130,11 @@ namespace QuaveFen
                                 if (PL.ParamSatzDaten.Count > ControllerZone)
                                     tempPara.ScanTexte = PL.ParamSatzDaten[ControllerZone].ScanTexte;
 
-                                int t = Re.ParameterSatz.IndexOf(PL);
-
                                 //neuer Datentag eintragen
                                 if (PL.ParamSatzDaten.Count <= ControllerZone)
                                     PL.ParamSatzDaten.Add(tempPara);
                                 else
-                                    Re.ParameterSatz[t].ParamSatzDaten[ControllerZone] = tempPara;
+                                    PL.ParamSatzDaten[ControllerZone] = tempPara;
                             }
                         }
                     }
@@ -1152,7 +1146,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw (new Exception("Ladefehler: " + x.Message.ToString()));
+                throw (new Exception("Ladefehler: " + x.Message));
             }
 
             return Re;
@@ -1237,7 +1231,7 @@ namespace QuaveFen
                                     TCP_MBSendPara.ZusatzInfo = (byte)j;
 
                                     //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                                    byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                                    byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
                                     System.Threading.Thread.Sleep(5);
 
                                     cParameterScanTexte tempPara = new cParameterScanTexte();
@@ -1276,7 +1270,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw (new Exception(x.Message.ToString()));
+                throw (new Exception(x.Message));
             }
             return Re;
         }
@@ -1317,7 +1311,7 @@ namespace QuaveFen
             {
 
                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 // An exception reply to the write is recorded but does not stop the read-back, so
                 // both problems end up in one message.
@@ -1342,7 +1336,7 @@ namespace QuaveFen
                 TCP_MBSendPara.StartAdresse = ParaIndex;
                 TCP_MBSendPara.ZusatzInfo = 0x0001;
 
-                d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 // The read-back word is cast to Int16 before comparing, so 0xFFFF matches a
                 // written -1. AlterWert is set only on a mismatch and otherwise keeps the caller's
@@ -1364,7 +1358,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception(LocRM.GetString("StrKonnteWertNichtUebertr") + "\n" + x.Message.ToString());
+                throw new Exception(LocRM.GetString("StrKonnteWertNichtUebertr") + "\n" + x.Message);
             }
         }
 
@@ -1400,7 +1394,7 @@ namespace QuaveFen
             try
             {
                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 // The error handling matches UebertrageWert, but no read-back follows. Success
                 // here means only that no exception reply came back.
@@ -1425,7 +1419,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception(LocRM.GetString("StrKonnteWertNichtUebertr") + "\n" + x.Message.ToString());
+                throw new Exception(LocRM.GetString("StrKonnteWertNichtUebertr") + "\n" + x.Message);
             }
         }
 
@@ -1465,7 +1459,7 @@ namespace QuaveFen
             try
             {
                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 int ZonenZaehl;
                 // Matches the register cap above: only 31 zones fit into the answer, so ZoneList
@@ -1499,7 +1493,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception(x.Message.ToString());
+                throw new Exception(x.Message);
             }
         }
 
@@ -1532,7 +1526,7 @@ namespace QuaveFen
             try
             {
                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 int z = 0;
                 int i = 3;
@@ -1546,7 +1540,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception(x.Message.ToString());
+                throw new Exception(x.Message);
             }
         }
 
@@ -1579,7 +1573,7 @@ namespace QuaveFen
             try
             {
                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 int z = 0;
                 int i = 3;
@@ -1593,7 +1587,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception(x.Message.ToString());
+                throw new Exception(x.Message);
             }
         }
 
@@ -1620,7 +1614,7 @@ namespace QuaveFen
             try
             {
                 //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                 // Any non-zero word in register 0xCF15 counts as active.
                 if (LibFu.TwoByteToInt(d[3], d[4]) != 0)
@@ -1634,7 +1628,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception("Error Load Setpoint2 active\n" + x.Message.ToString());
+                throw new Exception("Error Load Setpoint2 active\n" + x.Message);
             }
         }
 
@@ -1648,7 +1642,7 @@ namespace QuaveFen
         */
         public void ParameterSchreiben(cRegler Re)
         {
-            UInt16 c;
+            UInt16 AnzahlZonen;
             TCP_ModbusSendeParameter TCP_MBSendPara = new TCP_ModbusSendeParameter();
             Int32 Laenge = 0;
             // UebertragungOK is cleared first and set only after every write has succeeded, so any
@@ -1671,11 +1665,11 @@ namespace QuaveFen
                     {
                         if (PL.ParamAllgemein == true)
                         {
-                            c = 1;
+                            AnzahlZonen = 1;
                         }
                         else
-                            c = (UInt16)Re.Zonenzahl;
-                        for (UInt16 i = 0; i < c; i++)
+                            AnzahlZonen = Re.Zonenzahl;
+                        for (UInt16 i = 0; i < AnzahlZonen; i++)
                         {
                             TCP_MBSendPara.StartAdresse = (UInt16)(PL.ModbusAdresse + i);
                             // Values come from the cached ParamSatzDaten, which must hold one
@@ -1685,9 +1679,9 @@ namespace QuaveFen
                             //Schreiben Modbus-Frame, Lesen Modbus-Frame
                             byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.SHORTFORM);
 
-                            // 6 | 0x80 = 0x86 marks the exception reply to function 6, and d[2]
+                            // Function 6 | 0x80 = 0x86 marks the exception reply to function 6, and d[2]
                             // then holds its code.
-                            if (d[1] == (6 | 0x80))
+                            if (d[1] == (MyConst.MB_COMMAND_006_WRITE_PARAM | 0x80))
                             {
                                 switch (d[2])
                                 {
@@ -1717,7 +1711,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception(LocRM.GetString("StrFehlerBeiParamSchreiben") + "\n" + x.Message.ToString());
+                throw new Exception(LocRM.GetString("StrFehlerBeiParamSchreiben") + "\n" + x.Message);
             }
             Re.UebertragungOK = true;
         }
@@ -1782,7 +1776,7 @@ namespace QuaveFen
                         TCP_MBSendPara.StartAdresse = (UInt16)(PL.ModbusAdresse + ZielZone);
 
                         //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                        byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                        byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                         cParameterDatensatz tempPara = new cParameterDatensatz();
                         tempPara.Status = LibFu.TwoByteTo_uShort(d[3], d[4]);
@@ -1803,13 +1797,11 @@ namespace QuaveFen
                         if (PL.ParamSatzDaten.Count != ZielZone)
                             tempPara.ScanTexte = PL.ParamSatzDaten[ZielZone].ScanTexte;
 
-                        int t = Re.ParameterSatz.IndexOf(PL);
-
                         //neuer Datentag eintragen
                         if (PL.ParamSatzDaten.Count <= ZielZone)
                             PL.ParamSatzDaten.Add(tempPara);
                         else
-                            Re.ParameterSatz[t].ParamSatzDaten[ZielZone] = tempPara;
+                            PL.ParamSatzDaten[ZielZone] = tempPara;
                     }
                 }
 
@@ -1830,7 +1822,7 @@ namespace QuaveFen
                             // Only the low byte of the value is sent, as in ScanTexteLesen.
                             TCP_MBSendPara.ZusatzInfo = (byte)j;
                             //Schreiben Modbus-Frame, Lesen Modbus-Frame
-                            byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, 0);
+                            byte[] d = WriteReadBuffer(TCP_MBSendPara, ref Laenge, MyConst.NO_FUNC);
 
                             cParameterScanTexte tempPara = new cParameterScanTexte();
                             tempPara.Wert = LibFu.TwoByteTo_uShort(d[3], d[4]);
@@ -1847,7 +1839,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw new Exception(LocRM.GetString("StrFehlerBeiParamSchreiben") + "\n" + x.Message.ToString());
+                throw new Exception(LocRM.GetString("StrFehlerBeiParamSchreiben") + "\n" + x.Message);
             }
         }
 
@@ -1895,7 +1887,7 @@ namespace QuaveFen
             }
             catch (Exception x)
             {
-                throw (new Exception(LocRM.GetString("StrFehlerBeiLizenzSchreiben") + "\n" + x.Message.ToString()));
+                throw (new Exception(LocRM.GetString("StrFehlerBeiLizenzSchreiben") + "\n" + x.Message));
             }
         }
 
