@@ -206,13 +206,13 @@ namespace QuaveFen
         {
             MeldungsText = LocRM.GetString("StrAlleZonenKopieren");
             Int16 i;
-            Int16 Exzellenz = -1;
+            Int16 ZonengruppeIndex = -1;
             // The first match wins, and -1 means no such parameter, so every zone is copied.
             for (i = 0; i < Regler.ParameterSatz.Count; i++)
             {
                 if (Regler.ParameterSatz[i].ModbusAdresse == 32000)
                 {
-                    Exzellenz = i;
+                    ZonengruppeIndex = i;
                     break;
                 }
             }
@@ -220,7 +220,7 @@ namespace QuaveFen
             {
                 if (i != Quellzone)
                 {
-                    if (Exzellenz == -1 || Regler.ParameterSatz[Exzellenz].ParamSatzDaten[i].Wert == Regler.ParameterSatz[Exzellenz].ParamSatzDaten[Quellzone].Wert)
+                    if (ZonengruppeIndex == -1 || Regler.ParameterSatz[ZonengruppeIndex].ParamSatzDaten[i].Wert == Regler.ParameterSatz[ZonengruppeIndex].ParamSatzDaten[Quellzone].Wert)
                     {
                         MeldungsText = LocRM.GetString("StrKopiereZone") + (Quellzone + 1).ToString() + LocRM.GetString("StrAufZone") + (i + 1).ToString();
                         KopiereZone(SerPort, Regler, Quellzone, i);
@@ -356,17 +356,17 @@ namespace QuaveFen
             {
                 // The message is suppressed when the cancel came from backgroundWorker_Cancel.
                 if (!backgroundWorker_Cancel)
-                    System.Windows.Forms.MessageBox.Show(CancelEx.Message.ToString(), LocRM.GetString("StrAbbruch"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+                    System.Windows.Forms.MessageBox.Show(CancelEx.Message, LocRM.GetString("StrAbbruch"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
             }
             catch (ControllerDisabledException ModbusTCPEx)
             {
                 MessageBox.Show(LocRM.GetString("StrErrorModbusTCPDisabled"),
                     LocRM.GetString("StrFehler"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
-                MeldungsText = LocRM.GetString("StrFehler") + " " + ModbusTCPEx.Message.ToString();
+                MeldungsText = LocRM.GetString("StrFehler") + " " + ModbusTCPEx.Message;
             }
             catch (Exception Ex)
             {
-                System.Windows.Forms.MessageBox.Show(Ex.Message.ToString(), LocRM.GetString("StrFehler"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+                System.Windows.Forms.MessageBox.Show(Ex.Message, LocRM.GetString("StrFehler"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
             }
             // Set after every outcome, including exceptions, so the completion handler always gets
             // the object, with Status still unset on failure.
@@ -605,29 +605,29 @@ namespace QuaveFen
                     timer4_Progressbar.Stop();
                     // Assumes the grid's current row is still the row that was edited. The hidden
                     // Index and Exp columns give the parameter index and the exponent.
-                    int i_sm = dataGridViewRegler.CurrentRow.Index;
-                    Int16 i_lp = Convert.ToInt16(dataGridViewRegler.Rows[i_sm].Cells[(int)DG_KONF.Index].Value);
-                    Int16 e_sp = Convert.ToInt16(dataGridViewRegler.Rows[i_sm].Cells[(int)DG_KONF.Exp].Value);
-                    cParameterListe ParasatzSpezial = Regler.ParameterSatz[i_lp];
+                    int Zeile = dataGridViewRegler.CurrentRow.Index;
+                    Int16 ParaIndex = Convert.ToInt16(dataGridViewRegler.Rows[Zeile].Cells[(int)DG_KONF.Index].Value);
+                    Int16 Exponent = Convert.ToInt16(dataGridViewRegler.Rows[Zeile].Cells[(int)DG_KONF.Exp].Value);
+                    cParameterListe Para = Regler.ParameterSatz[ParaIndex];
                     Int16 NeuerWert = ResultObj.Value;
 
                     // Absichern, dass der Nutzer der reinen Anzeige oder einer spezielle Anzeige der selben Parameter nicht vertut
                     if (numericUpDownAlterWert.Value != NeuerWert)
                     {
                         numericUpDownAlterWert.Value = NeuerWert;
-                        Regler.ParameterSatz[i_lp].ParamSatzDaten[AktZone].Wert = NeuerWert;
-                        dataGridViewRegler.Rows[i_sm].Cells[(int)DG_KONF.ZahlenWert].Value = NeuerWert.ToString();
+                        Regler.ParameterSatz[ParaIndex].ParamSatzDaten[AktZone].Wert = NeuerWert;
+                        dataGridViewRegler.Rows[Zeile].Cells[(int)DG_KONF.ZahlenWert].Value = NeuerWert.ToString();
 
                         // Anzeige des Dialogs aktualisieren
-                        if ((ParasatzSpezial.Status & ST_REGLER.ST_TXTZAHL) != 0 && ParasatzSpezial.ParamSatzDaten[AktZone].PosSondertextzeichen == ParasatzSpezial.ParamSatzDaten[AktZone].Wert)
+                        if ((Para.Status & ST_REGLER.ST_TXTZAHL) != 0 && Para.ParamSatzDaten[AktZone].PosSondertextzeichen == Para.ParamSatzDaten[AktZone].Wert)
                         {
-                            dataGridViewRegler.Rows[i_sm].Cells[(int)DG_KONF.Wert].Value = ParasatzSpezial.ParamSatzDaten[AktZone].Sondertext;
+                            dataGridViewRegler.Rows[Zeile].Cells[(int)DG_KONF.Wert].Value = Para.ParamSatzDaten[AktZone].Sondertext;
                         }
-                        else if ((ParasatzSpezial.Status & ST_REGLER.ST_TXTPAR) != 0)
+                        else if ((Para.Status & ST_REGLER.ST_TXTPAR) != 0)
                         {
-                            dataGridViewRegler.Rows[i_sm].Cells[(int)DG_KONF.Wert].Value = ParasatzSpezial.ParamSatzDaten[AktZone].GetScanText(ParasatzSpezial.ParamSatzDaten[AktZone].Wert);
+                            dataGridViewRegler.Rows[Zeile].Cells[(int)DG_KONF.Wert].Value = Para.ParamSatzDaten[AktZone].GetScanText(Para.ParamSatzDaten[AktZone].Wert);
                         }
-                        else if ((ParasatzSpezial.Status & ST_REGLER.ST_BIT_PARA) != 0)
+                        else if ((Para.Status & ST_REGLER.ST_BIT_PARA) != 0)
                         {
                             String Zahlenkette = "";
                             // One character per zone: the 1-based zone number modulo 10 if its bit
@@ -644,13 +644,13 @@ namespace QuaveFen
                                     Zahlenkette = Zahlenkette + "_";
                                 }
                             }
-                            dataGridViewRegler.Rows[i_sm].Cells[(int)DG_KONF.Wert].Value = Zahlenkette;
+                            dataGridViewRegler.Rows[Zeile].Cells[(int)DG_KONF.Wert].Value = Zahlenkette;
                         }
                         else
                         {
-                            dataGridViewRegler.Rows[i_sm].Cells[(int)DG_KONF.Wert].Value = FormatierteAusgabe(NeuerWert, e_sp);
+                            dataGridViewRegler.Rows[Zeile].Cells[(int)DG_KONF.Wert].Value = FormatierteAusgabe(NeuerWert, Exponent);
                         }
-                        LadeAbhaengigeParameter(Regler.ParameterSatz[i_lp].Status, AktZone);
+                        LadeAbhaengigeParameter(Regler.ParameterSatz[ParaIndex].Status, AktZone);
                     }
                     else
                     {

@@ -96,7 +96,7 @@ namespace QuaveFen
             bool NurLesen = ((GF_STATUS & ST_REGLER.ST_READ_ONLY) == ST_REGLER.ST_READ_ONLY);
 
             // ZeigeAn wählt nach dem Neuaufbau dieselbe Zeile wieder, wenn der Name noch passt
-            AlterTreeviewText = (string)rows[0].Cells[(int)DG_KONF.Name].Value;
+            AlterParameterName = (string)rows[0].Cells[(int)DG_KONF.Name].Value;
 
             labelParametername.Text = PL.Name;
             labelParametername.Visible = true;

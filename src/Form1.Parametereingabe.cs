@@ -39,51 +39,51 @@ namespace QuaveFen
                 if (!ZonenKonfAktiv)
                 {
                     treeView1.Nodes.Add(ErzeugeNodeMitTag("KeyAllgemein", "R" + Regler.ReglerTyp.ToString(), 1, imageindex, imageindex));
-                    TreeNode nodeAllg = treeView1.Nodes[0];
+                    TreeNode nodeRegler = treeView1.Nodes[0];
                     // NamenText index 0 names the general node and index i names zone i. If the
                     // list is shorter, the localized default text is used.
                     if (ZonenTexte.NamenText.Count > 0) Str = ZonenTexte.NamenText[0];
                     else Str = LocRM.GetString("StrAllgemein");
-                    nodeAllg.Nodes.Add(ErzeugeNodeMitTag("KeyAllgemein", Str, 1, 1, 1));
-                    TreeNode nodeAlloberste = nodeAllg.Nodes[0];
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Schnittstelle) == (ushort)EBENE.Schnittstelle)
-                        nodeAlloberste.Nodes.Add(ErzeugeNodeMitTag("KeySchnittstelle", LocRM.GetString("StrSchnittstellen"), 1, 1, 1));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Uhr) == (ushort)EBENE.Uhr)
-                        nodeAlloberste.Nodes.Add(ErzeugeNodeMitTag("KeyUhr", LocRM.GetString("StrUhr"), 1, 1, 1));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Alarm1) == (ushort)EBENE.Alarm1)
-                        nodeAlloberste.Nodes.Add(ErzeugeNodeMitTag("KeyAlarm_1", LocRM.GetString("StrGrenzwert1"), 1, 1, 1));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Alarm2) == (ushort)EBENE.Alarm2)
-                        nodeAlloberste.Nodes.Add(ErzeugeNodeMitTag("KeyAlarm_2", LocRM.GetString("StrGrenzwert2"), 1, 1, 1));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.StromAlarm) == (ushort)EBENE.StromAlarm)
-                        nodeAlloberste.Nodes.Add(ErzeugeNodeMitTag("KeyStromAlarm", LocRM.GetString("StrStromalarm"), 1, 1, 1));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Monitoring1) == (ushort)EBENE.Monitoring1)
-                        nodeAlloberste.Nodes.Add(ErzeugeNodeMitTag("KeyMonitoring1", "Monitoring 1", 1, 1, 1));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Monitoring2) == (ushort)EBENE.Monitoring2)
-                        nodeAlloberste.Nodes.Add(ErzeugeNodeMitTag("KeyMonitoring2", "Monitoring 2", 1, 1, 1));
+                    nodeRegler.Nodes.Add(ErzeugeNodeMitTag("KeyAllgemein", Str, 1, 1, 1));
+                    TreeNode nodeAllgemein = nodeRegler.Nodes[0];
+                    if ((Regler.EbenenStatus & EBENE.Schnittstelle) == EBENE.Schnittstelle)
+                        nodeAllgemein.Nodes.Add(ErzeugeNodeMitTag("KeySchnittstelle", LocRM.GetString("StrSchnittstellen"), 1, 1, 1));
+                    if ((Regler.EbenenStatus & EBENE.Uhr) == EBENE.Uhr)
+                        nodeAllgemein.Nodes.Add(ErzeugeNodeMitTag("KeyUhr", LocRM.GetString("StrUhr"), 1, 1, 1));
+                    if ((Regler.EbenenStatus & EBENE.Alarm1) == EBENE.Alarm1)
+                        nodeAllgemein.Nodes.Add(ErzeugeNodeMitTag("KeyAlarm_1", LocRM.GetString("StrGrenzwert1"), 1, 1, 1));
+                    if ((Regler.EbenenStatus & EBENE.Alarm2) == EBENE.Alarm2)
+                        nodeAllgemein.Nodes.Add(ErzeugeNodeMitTag("KeyAlarm_2", LocRM.GetString("StrGrenzwert2"), 1, 1, 1));
+                    if ((Regler.EbenenStatus & EBENE.StromAlarm) == EBENE.StromAlarm)
+                        nodeAllgemein.Nodes.Add(ErzeugeNodeMitTag("KeyStromAlarm", LocRM.GetString("StrStromalarm"), 1, 1, 1));
+                    if ((Regler.EbenenStatus & EBENE.Monitoring1) == EBENE.Monitoring1)
+                        nodeAllgemein.Nodes.Add(ErzeugeNodeMitTag("KeyMonitoring1", "Monitoring 1", 1, 1, 1));
+                    if ((Regler.EbenenStatus & EBENE.Monitoring2) == EBENE.Monitoring2)
+                        nodeAllgemein.Nodes.Add(ErzeugeNodeMitTag("KeyMonitoring2", "Monitoring 2", 1, 1, 1));
                     for (int i = 1; i <= Regler.Zonenzahl; i++)
                     {
                         if (ZonenTexte.NamenText.Count > i) Str = ZonenTexte.NamenText[i];
                         else Str = LocRM.GetString("StrZone") + i.ToString();
-                        nodeAllg.Nodes.Add(ErzeugeNodeMitTag("KeyZone", Str, i, 2, 2));
+                        nodeRegler.Nodes.Add(ErzeugeNodeMitTag("KeyZone", Str, i, 2, 2));
                         // Index i works only because the general-settings node sits at index 0 and
                         // the zones follow at 1..Zonenzahl. Adding another node before this loop
                         // would shift every zone.
-                        TreeNode ZonenCollaps = nodeAllg.Nodes[i];
+                        TreeNode nodeZone = nodeRegler.Nodes[i];
  
-                        if ((Regler.EbenenStatus & (ushort)EBENE.Regelparameter) == (ushort)EBENE.Regelparameter)
-                            ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeyRegelparameter", LocRM.GetString("StrRegelparameter"), i, 2, 2));
-                        if ((Regler.EbenenStatus & (ushort)EBENE.Softstart) == (ushort)EBENE.Softstart)
-                            ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeySoftstart", "Softstart", i, 2, 2));
-                        if ((Regler.EbenenStatus & (ushort)EBENE.Alarmwerte) == (ushort)EBENE.Alarmwerte)
-                            ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeyAlarmwerte", LocRM.GetString("StrGrenzwerte"), i, 2, 2));
-                        if ((Regler.EbenenStatus & (ushort)EBENE.Sensor) == (ushort)EBENE.Sensor)
-                            ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeySensor", "Sensor", i, 2, 2));
+                        if ((Regler.EbenenStatus & EBENE.Regelparameter) == EBENE.Regelparameter)
+                            nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeyRegelparameter", LocRM.GetString("StrRegelparameter"), i, 2, 2));
+                        if ((Regler.EbenenStatus & EBENE.Softstart) == EBENE.Softstart)
+                            nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeySoftstart", "Softstart", i, 2, 2));
+                        if ((Regler.EbenenStatus & EBENE.Alarmwerte) == EBENE.Alarmwerte)
+                            nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeyAlarmwerte", LocRM.GetString("StrGrenzwerte"), i, 2, 2));
+                        if ((Regler.EbenenStatus & EBENE.Sensor) == EBENE.Sensor)
+                            nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeySensor", "Sensor", i, 2, 2));
                     }
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Programmregler) == (ushort)EBENE.Programmregler)
+                    if ((Regler.EbenenStatus & EBENE.Programmregler) == EBENE.Programmregler)
                     {
-                        nodeAllg.Nodes.Add(ErzeugeNodeMitTag("KeyProgrammregler", LocRM.GetString("StrProgrammregler"), 1, 1, 1));
-                        TreeNode nodePrg = nodeAllg.Nodes[nodeAllg.Nodes.Count - 1];
-                        if ((Regler.EbenenStatus & (ushort)EBENE.ProgrammreglerSchritt) == (ushort)EBENE.ProgrammreglerSchritt)
+                        nodeRegler.Nodes.Add(ErzeugeNodeMitTag("KeyProgrammregler", LocRM.GetString("StrProgrammregler"), 1, 1, 1));
+                        TreeNode nodePrg = nodeRegler.Nodes[nodeRegler.Nodes.Count - 1];
+                        if ((Regler.EbenenStatus & EBENE.ProgrammreglerSchritt) == EBENE.ProgrammreglerSchritt)
                         {
                             // Eight programs of eight steps each; the step nodes also need the
                             // Programm bit.
@@ -92,7 +92,7 @@ namespace QuaveFen
                                 Str = LocRM.GetString("StrProgrammreglerProgramm") + ichPrg.ToString();
                                 nodePrg.Nodes.Add(ErzeugeNodeMitTag("KeyProgrammreglerProgramm" + ichPrg.ToString(), Str, 1, 1, 1));
                                 TreeNode nodeProgramm = nodePrg.Nodes[nodePrg.Nodes.Count - 1];
-                                if ((Regler.EbenenStatus & (ushort)EBENE.Programm) == (ushort)EBENE.Programm)
+                                if ((Regler.EbenenStatus & EBENE.Programm) == EBENE.Programm)
                                 {
                                     for (int ichSchritt = 1; ichSchritt <= 8; ichSchritt++)
                                     {
@@ -111,15 +111,15 @@ namespace QuaveFen
                     if (ZonenTexte.NamenText.Count > ZoneKonfig) Str = ZonenTexte.NamenText[ZoneKonfig];
                     else Str = LocRM.GetString("StrZone") + ZoneKonfig.ToString();
                     treeView1.Nodes.Add(ErzeugeNodeMitTag("KeyZone", Str, ZoneKonfig, 2, 2));
-                    TreeNode ZonenCollaps = treeView1.Nodes[0];
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Regelparameter) == (ushort)EBENE.Regelparameter)
-                        ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeyRegelparameter", LocRM.GetString("StrRegelparameter"), ZoneKonfig, 2, 2));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Softstart) == (ushort)EBENE.Softstart)
-                        ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeySoftstart", "Softstart", ZoneKonfig, 2, 2));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Alarmwerte) == (ushort)EBENE.Alarmwerte)
-                        ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeyAlarmwerte", LocRM.GetString("StrGrenzwerte"), ZoneKonfig, 2, 2));
-                    if ((Regler.EbenenStatus & (ushort)EBENE.Sensor) == (ushort)EBENE.Sensor)
-                        ZonenCollaps.Nodes.Add(ErzeugeNodeMitTag("KeySensor", "Sensor", ZoneKonfig, 2, 2));
+                    TreeNode nodeZone = treeView1.Nodes[0];
+                    if ((Regler.EbenenStatus & EBENE.Regelparameter) == EBENE.Regelparameter)
+                        nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeyRegelparameter", LocRM.GetString("StrRegelparameter"), ZoneKonfig, 2, 2));
+                    if ((Regler.EbenenStatus & EBENE.Softstart) == EBENE.Softstart)
+                        nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeySoftstart", "Softstart", ZoneKonfig, 2, 2));
+                    if ((Regler.EbenenStatus & EBENE.Alarmwerte) == EBENE.Alarmwerte)
+                        nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeyAlarmwerte", LocRM.GetString("StrGrenzwerte"), ZoneKonfig, 2, 2));
+                    if ((Regler.EbenenStatus & EBENE.Sensor) == EBENE.Sensor)
+                        nodeZone.Nodes.Add(ErzeugeNodeMitTag("KeySensor", "Sensor", ZoneKonfig, 2, 2));
                 }
             }
 		}
@@ -300,7 +300,7 @@ namespace QuaveFen
 
 				}
 			}
-			FormatierterWert = FormatierteAusgabe(Zahl, Convert.ToInt16(rows[0].Cells[(int)DG_KONF.Exp].Value)).ToString();
+			FormatierterWert = FormatierteAusgabe(Zahl, Convert.ToInt16(rows[0].Cells[(int)DG_KONF.Exp].Value));
 			Zahlenwert = Zahl;
 			// NumericUpDown throws when Value lies outside its Minimum and Maximum, so Zahl must
 			// fit that control's range as well as the row's Min and Max.
@@ -505,12 +505,12 @@ namespace QuaveFen
 
 		private bool SetzeOnlineStatus()
 		{
-			short Anzahl;
+			short RemoteZeit;
 			if (IniSavePara.VisualisierungAktiv)
-				Anzahl = 0;
+				RemoteZeit = 0;
 			else
-				Anzahl = 15;
-			if (PruefeKommunikation(SerPort, Regler, Anzahl))
+				RemoteZeit = 15;
+			if (PruefeKommunikation(SerPort, Regler, RemoteZeit))
 			{
 				ReglerOnline = true;
 				return true;

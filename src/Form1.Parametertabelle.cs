@@ -87,10 +87,7 @@ namespace QuaveFen
                    im = Resources.Minus;
                else
                    im = Resources.Add;
-               Graphics gr =  Graphics.FromImage(im);
-               gr.GetHdc(); gr.ReleaseHdc();
             e.Graphics.DrawImage(im, pt);
-            gr.Dispose();
             im.Dispose();
             
         }
@@ -197,8 +194,8 @@ namespace QuaveFen
             // The Name and Wert columns exist only once the grid has been built.
             if (dataGridViewRegler.Columns.Count > 2)
             {
-                IniSavePara.SpaltenbreiteName = (int)dataGridViewRegler.Columns[(int)DG_KONF.Name].Width;
-                IniSavePara.SpaltenbreiteWert = (int)dataGridViewRegler.Columns[(int)DG_KONF.Wert].Width;
+                IniSavePara.SpaltenbreiteName = dataGridViewRegler.Columns[(int)DG_KONF.Name].Width;
+                IniSavePara.SpaltenbreiteWert = dataGridViewRegler.Columns[(int)DG_KONF.Wert].Width;
             }
 
             string IniWertePfad = Path.ChangeExtension(Application.UserAppDataPath + "\\" + Application.ProductName, "bin");
@@ -524,7 +521,7 @@ namespace QuaveFen
             int AkSpaltenindex=0;
             int AkZeilenindex = 0;
             int IndexSel = -1;
-            string TempText = AlterTreeviewText;
+            string TempText = AlterParameterName;
             if (dataGridViewRegler.CurrentCell != null)
             {
                 // The current cell is remembered before the rows are cleared, so the selection can
@@ -713,11 +710,11 @@ namespace QuaveFen
                     {
                         // The old row is hidden, so the first visible row is selected instead; -1
                         // means there is none.
-                        int AnzahlZeilen = dataGridViewRegler.Rows.GetFirstRow(DataGridViewElementStates.Visible);
-                        if (AnzahlZeilen != -1)
+                        int ErsteSichtbareZeile = dataGridViewRegler.Rows.GetFirstRow(DataGridViewElementStates.Visible);
+                        if (ErsteSichtbareZeile != -1)
                         {
-                            dataGridViewRegler.Rows[AnzahlZeilen].Selected = true;
-                            dataGridViewRegler.CurrentCell = dataGridViewRegler.Rows[AnzahlZeilen].Cells[0];
+                            dataGridViewRegler.Rows[ErsteSichtbareZeile].Selected = true;
+                            dataGridViewRegler.CurrentCell = dataGridViewRegler.Rows[ErsteSichtbareZeile].Cells[(int)DG_KONF.Name];
                         }
 
 
@@ -725,11 +722,11 @@ namespace QuaveFen
                 }
                 else
                 {
-                    int AnzahlZeilen = dataGridViewRegler.Rows.GetFirstRow(DataGridViewElementStates.Visible);
-                    if (AnzahlZeilen != -1)
+                    int ErsteSichtbareZeile = dataGridViewRegler.Rows.GetFirstRow(DataGridViewElementStates.Visible);
+                    if (ErsteSichtbareZeile != -1)
                     {
-                        dataGridViewRegler.Rows[AnzahlZeilen].Selected = true;
-                        dataGridViewRegler.CurrentCell = dataGridViewRegler.Rows[AnzahlZeilen].Cells[0];
+                        dataGridViewRegler.Rows[ErsteSichtbareZeile].Selected = true;
+                        dataGridViewRegler.CurrentCell = dataGridViewRegler.Rows[ErsteSichtbareZeile].Cells[(int)DG_KONF.Name];
                     }
 
                 }
@@ -784,7 +781,6 @@ namespace QuaveFen
             cParameterListe PL = Regler.ParameterSatz[SelIndex];
             try
             {
-                String tabellenWert = textBoxEinst.Text;
                 if (numericUpDownEinst.Value > 32767)
                 {
                     // The control may hold the value as an unsigned 16-bit number. Values above
@@ -806,7 +802,7 @@ namespace QuaveFen
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString(), " E r r o r");
+                MessageBox.Show(ex.Message, " E r r o r");
             }
         }
     }

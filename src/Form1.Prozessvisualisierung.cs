@@ -44,21 +44,21 @@ namespace QuaveFen
 
         public void ReglerEinAus(int Zone, bool wert, cRegler Re)
         {
-            short FloatToShortTemp;
-            UInt16 Temp;
+            short EinAusWert;
+            UInt16 Adresse;
             // Each zone has its own on/off register at this base plus the zero-based zone index,
             // e.g. zone index 3 writes register 36611 (0x8F03).
             UInt16 AdressBereichStart = 36608;       /* 0x8f00 */
 
             /* Zone-Ein-Aus  */
-            Temp = (UInt16)(AdressBereichStart + Zone);
+            Adresse = (UInt16)(AdressBereichStart + Zone);
 
             // Convert.ToInt16 maps true to 1 and false to 0, which is the value written to the
             // register.
-            FloatToShortTemp = Convert.ToInt16(wert);
+            EinAusWert = Convert.ToInt16(wert);
             // The write is only queued and is carried out later by whatever processes SioQueue, so
             // no result or error comes back here.
-            SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN, FloatToShortTemp, (ushort)Temp, 0, null, 0));
+            SioQueue.Enqueue(new BW_Object(BW_AKTION.BW_PROZESSWERT_UEBERTRAGEN, EinAusWert, Adresse, 0, null, 0));
         }
 
 
@@ -187,16 +187,16 @@ namespace QuaveFen
             // Ermittle die Fenstergröße passend zum gewählten Regler / anzahl Zonen
             EinFenster DummyFenster = new EinFenster();
 
-            int Temp2 = MaxZonen;
-            if (Temp2 > MaxSpalten)
+            int BelegteSpalten = MaxZonen;
+            if (BelegteSpalten > MaxSpalten)
             {
-                Temp2 = MaxSpalten;
+                BelegteSpalten = MaxSpalten;
             }
 
             // Width uses at most MaxSpalten windows. The row count (MaxZonen + MaxSpalten - 1) /
             // MaxSpalten rounds up to whole rows. For example, 6 zones in 4 columns give
             // (6+3)/4 = 2 rows, 5 zones give (5+3)/4 = 2 rows, and 1 zone gives 1 row.
-            this.Size = new System.Drawing.Size(Temp2 * (DummyFenster.Size.Width + 5) + 20,
+            this.Size = new System.Drawing.Size(BelegteSpalten * (DummyFenster.Size.Width + 5) + 20,
                                                (MaxZonen + MaxSpalten - 1)/ (MaxSpalten) * (DummyFenster.Size.Height + 10) + 160);
 
 
@@ -612,9 +612,7 @@ namespace QuaveFen
 
         private void buttonEinAus_Click(object sender, EventArgs e)
         {
-            Button TempButtonSender = new Button();
-
-            TempButtonSender = (Button)sender;
+            Button TempButtonSender = (Button)sender;
             TagClass TempTagClass = (TagClass)TempButtonSender.Tag;
 
             int Zone = TempTagClass.Zone;
@@ -652,9 +650,7 @@ namespace QuaveFen
         {
             if (ReglerOnline)
             {
-                Button TempButtonSender = new Button();
-
-                TempButtonSender = (Button)sender;
+                Button TempButtonSender = (Button)sender;
                 TagClass TempTagClass = (TagClass)TempButtonSender.Tag;
 
                 int Zone = TempTagClass.Zone;
@@ -689,9 +685,7 @@ namespace QuaveFen
 
         public void buttonOpt_Click(object sender, EventArgs e)
         {
-            Button TempButtonSender = new Button();
-
-            TempButtonSender = (Button)sender;
+            Button TempButtonSender = (Button)sender;
             TagClass TempTagClass = (TagClass)TempButtonSender.Tag;
 
             int Zone = TempTagClass.Zone;
@@ -741,9 +735,7 @@ namespace QuaveFen
 
         public void buttonAlarmeLoeschen_Click(object sender, EventArgs e)
         {
-            Button TempButtonSender = new Button();
-
-            TempButtonSender = (Button)sender;
+            Button TempButtonSender = (Button)sender;
             TagClass TempTagClass = (TagClass)TempButtonSender.Tag;
 
             int Zone = TempTagClass.Zone;
@@ -779,10 +771,8 @@ namespace QuaveFen
 
             if (e.KeyCode == Keys.Return)
             {
-                TextBox TempButtonSender = new TextBox();
-
-                TempButtonSender = (TextBox)sender;
-                TagClass TempTagClass = (TagClass)TempButtonSender.Tag;
+                TextBox TempTextBoxSender = (TextBox)sender;
+                TagClass TempTagClass = (TagClass)TempTextBoxSender.Tag;
 
                 int Zone = TempTagClass.Zone;
 
@@ -822,7 +812,7 @@ namespace QuaveFen
                             return;
                         }
 
-                        string Temptext = TempButtonSender.Text;
+                        string Temptext = TempTextBoxSender.Text;
 
                         // A dot is turned into a comma before conversion, e.g. "12.5" becomes
                         // "12,5".

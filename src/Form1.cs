@@ -97,7 +97,7 @@ namespace QuaveFen
         //Sprachumstellung
         public System.Resources.ResourceManager LocRM;
         string NeueSprache;
-        string AlterTreeviewText;
+        string AlterParameterName;
 
         bool TryToConnect = false;
 
@@ -563,7 +563,7 @@ namespace QuaveFen
             ZonenKonfAktivAlt = !ZonenKonfAktiv; // sicher zum "ErstmalLesen"
             EbenenStatusAlt = 0;     //sicher zum "ErstmalLesen"
             ReglerZonenZahlAlt = 0;  //sicher zum "ErstmalLesen"
-            AlterTreeviewText = "";  //sicher zum "ErstmalLesen"
+            AlterParameterName = "";  //sicher zum "ErstmalLesen"
             // 1 means zone information is configured per active controller, as described at the
             // field.
             ZoneKonfig = 1;
@@ -783,9 +783,9 @@ namespace QuaveFen
         {
             // Integer division keeps the hundreds block. For example, 2245 gives 22 and so 5; any
             // block not listed gives 0.
-            int TyenNr = ReglerTyp / 100; //max 5 Blöcke (für E32xx,E34xx bzw E36xx)
+            int TypenBlock = ReglerTyp / 100; //max 5 Blöcke (für E32xx,E34xx bzw E36xx)
 
-            switch (TyenNr)
+            switch (TypenBlock)
             {
                 case 22://E3220 für Heizung
                     return 5;
@@ -849,8 +849,6 @@ namespace QuaveFen
                             CheckEbenenTreeView(); //prueft ob ausplendbare Ebenen vorhanden sind, sonnst sind Einträge gelöscht
 
                             //Flaggenaufruß: damit wird angezeigt, dass im Reglerbild noch die Configparameter stehen und keine Zonen- oder anderen Parameter
-
-                            CultureInfo ci = Thread.CurrentThread.CurrentCulture;
                             buttonSynchron.Text = LocRM.GetString("StrAsynchron");// "Asynch"; //wird hier geloescht falls Regler gesetzt ist
 
                             buttonSynchron.BackColor = Color.Orange;
