@@ -23,7 +23,7 @@ namespace QuaveFen
         private System.Windows.Forms.RadioButton radioButtonParityEVEN;
         private System.Windows.Forms.RadioButton radioButtonParityODD;
         private System.Windows.Forms.RadioButton radioButtonParityNO;
-        private System.Windows.Forms.GroupBox groupBoxStipBits;
+        private System.Windows.Forms.GroupBox groupBoxStopBits;
         private System.Windows.Forms.RadioButton radioButtonStopBits2;
         private System.Windows.Forms.RadioButton radioButtonStopBits1;
         private System.Windows.Forms.GroupBox groupBoxBaudrate;
@@ -398,7 +398,7 @@ namespace QuaveFen
             this.radioButtonParityEVEN = new System.Windows.Forms.RadioButton();
             this.radioButtonParityODD = new System.Windows.Forms.RadioButton();
             this.radioButtonParityNO = new System.Windows.Forms.RadioButton();
-            this.groupBoxStipBits = new System.Windows.Forms.GroupBox();
+            this.groupBoxStopBits = new System.Windows.Forms.GroupBox();
             this.radioButtonStopBits2 = new System.Windows.Forms.RadioButton();
             this.radioButtonStopBits1 = new System.Windows.Forms.RadioButton();
             this.groupBoxBaudrate = new System.Windows.Forms.GroupBox();
@@ -418,7 +418,7 @@ namespace QuaveFen
             this.groupBoxSelectCOM.SuspendLayout();
             this.groupBoxNumberOfBits.SuspendLayout();
             this.groupBoxParity.SuspendLayout();
-            this.groupBoxStipBits.SuspendLayout();
+            this.groupBoxStopBits.SuspendLayout();
             this.groupBoxBaudrate.SuspendLayout();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
@@ -488,13 +488,13 @@ namespace QuaveFen
             this.radioButtonParityNO.TabStop = true;
             this.radioButtonParityNO.UseVisualStyleBackColor = true;
             // 
-            // groupBoxStipBits
+            // groupBoxStopBits
             // 
-            this.groupBoxStipBits.Controls.Add(this.radioButtonStopBits2);
-            this.groupBoxStipBits.Controls.Add(this.radioButtonStopBits1);
-            resources.ApplyResources(this.groupBoxStipBits, "groupBoxStipBits");
-            this.groupBoxStipBits.Name = "groupBoxStipBits";
-            this.groupBoxStipBits.TabStop = false;
+            this.groupBoxStopBits.Controls.Add(this.radioButtonStopBits2);
+            this.groupBoxStopBits.Controls.Add(this.radioButtonStopBits1);
+            resources.ApplyResources(this.groupBoxStopBits, "groupBoxStopBits");
+            this.groupBoxStopBits.Name = "groupBoxStopBits";
+            this.groupBoxStopBits.TabStop = false;
             // 
             // radioButtonStopBits2
             // 
@@ -620,7 +620,7 @@ namespace QuaveFen
             this.Controls.Add(this.groupBox1);
             this.Controls.Add(this.buttonOKSetup);
             this.Controls.Add(this.groupBoxBaudrate);
-            this.Controls.Add(this.groupBoxStipBits);
+            this.Controls.Add(this.groupBoxStopBits);
             this.Controls.Add(this.groupBoxParity);
             this.Controls.Add(this.groupBoxNumberOfBits);
             this.Controls.Add(this.groupBoxSelectCOM);
@@ -632,8 +632,8 @@ namespace QuaveFen
             this.groupBoxNumberOfBits.PerformLayout();
             this.groupBoxParity.ResumeLayout(false);
             this.groupBoxParity.PerformLayout();
-            this.groupBoxStipBits.ResumeLayout(false);
-            this.groupBoxStipBits.PerformLayout();
+            this.groupBoxStopBits.ResumeLayout(false);
+            this.groupBoxStopBits.PerformLayout();
             this.groupBoxBaudrate.ResumeLayout(false);
             this.groupBox1.ResumeLayout(false);
             this.groupBox2.ResumeLayout(false);

@@ -708,14 +708,14 @@ namespace QuaveFen
             this.toolStripButtonInformation.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.toolStripButtonInformation, "toolStripButtonInformation");
             this.toolStripButtonInformation.Name = "toolStripButtonInformation";
-            this.toolStripButtonInformation.Click += new System.EventHandler(this.toolStripButton2_Click);
+            this.toolStripButtonInformation.Click += new System.EventHandler(this.toolStripButtonInformation_Click);
             // 
             // toolStripButtonHilfe
             // 
             this.toolStripButtonHilfe.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
             resources.ApplyResources(this.toolStripButtonHilfe, "toolStripButtonHilfe");
             this.toolStripButtonHilfe.Name = "toolStripButtonHilfe";
-            this.toolStripButtonHilfe.Click += new System.EventHandler(this.infoToolStripMenuItem_Click);
+            this.toolStripButtonHilfe.Click += new System.EventHandler(this.toolStripButtonHilfe_Click);
             // 
             // toolStripButtonAbbruch
             // 

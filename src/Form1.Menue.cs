@@ -252,21 +252,21 @@ namespace QuaveFen
         }
 
         /******************************************************************************************************
-         * toolStripButton2_Click
+         * toolStripButtonInformation_Click
          * 
          * Information: Produktname und Version
          * ***************************************************************************************************/
-        private void toolStripButton2_Click(object sender, EventArgs e)
+        private void toolStripButtonInformation_Click(object sender, EventArgs e)
         {
             MessageBox.Show(Application.ProductName + "\n" + "Version " + Application.ProductVersion, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /******************************************************************************************************
-         * infoToolStripMenuItem_Click
+         * toolStripButtonHilfe_Click
          * 
          * Hilfe: Hilfedatei neben dem Programm öffnen
          * ***************************************************************************************************/
-        private void infoToolStripMenuItem_Click(object sender, EventArgs e)
+        private void toolStripButtonHilfe_Click(object sender, EventArgs e)
         {
             // The file name is language dependent (StrHilfeDatei) and the file lies beside the
             // program. It opens with the program the system has for its type (under Mono on

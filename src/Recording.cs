@@ -23,7 +23,7 @@ namespace QuaveFen
         /// Count of entries of ReglerSatzLokal already plotted. It is static, so all instances
         /// share it. The constructor and AuswahlBeendet set it back to 0.
         /// </summary>
-        private static int index;
+        private static int AnzahlGezeichnet;
         private cRegler ReglerLokal;
 
         private System.ComponentModel.IContainer components;
@@ -31,18 +31,18 @@ namespace QuaveFen
         private Chart chart1;
         private Button buttonOK;
         private CheckBox checkBoxRecordValues;
-        private Button buttonTabelleGo;
+        private Button buttonPrint;
         private Button buttonZoomZurueck;
         private Splitter splitter2;
         private Panel panelbottom;
         private Panel panel1;
         private Button buttonSave;
         private SaveFileDialog saveFileDialogAufzeichnung;
-        private Button button1;
+        private Button buttonLinienWaehlen;
         private PrintDialog printDialog1;
         private PrintDocument printDocument1;
         private PictureBox pictureBox1;
-        private Button button2;
+        private Button buttonTextansicht;
         
         
         public Recording()
@@ -60,7 +60,7 @@ namespace QuaveFen
             ReglerSatzLokal = ReglerSatz;
 
             // Starting at 0 makes the first tick plot the whole history already in the list.
-            index = 0;
+            AnzahlGezeichnet = 0;
 
             // Tick looks up the series by name, and these are only created in Recording_Load.
             timerAktAufzeichnung.Start();
@@ -82,11 +82,11 @@ namespace QuaveFen
         {
             // Catches up on all entries added since the last tick, so one tick may plot many
             // entries.
-            while(index < ReglerSatzLokal.Count)
+            while(AnzahlGezeichnet < ReglerSatzLokal.Count)
             {
                 uint u;
 
-                for (int i = 0; i < ReglerSatzLokal[index].ParamWerte.Count; i++)
+                for (int i = 0; i < ReglerSatzLokal[AnzahlGezeichnet].ParamWerte.Count; i++)
                 {
                     // Bit i of each mask stands for zone i+1, e.g. zone 3 uses u = 4.
                     u = (uint)(1 << i);
@@ -97,15 +97,15 @@ namespace QuaveFen
                     {
                         // Exp gives the decimal places of the raw set value, e.g. 1234 with Exp 2
                         // plots as 12.34. Other Exp values add no set-value point.
-                        switch (ReglerSatzLokal[index].ParamWerte[i].Exp)
+                        switch (ReglerSatzLokal[AnzahlGezeichnet].ParamWerte[i].Exp)
                         {
                             // The X value is the time as text, so points follow list order at even
                             // steps, not elapsed time.
-                            case 0: chart1.Series["Sollwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[index].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[index].ParamWerte[i].Sollwert);
+                            case 0: chart1.Series["Sollwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[AnzahlGezeichnet].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[AnzahlGezeichnet].ParamWerte[i].Sollwert);
                                 break;
-                            case 1: chart1.Series["Sollwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[index].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[index].ParamWerte[i].Sollwert / 10);
+                            case 1: chart1.Series["Sollwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[AnzahlGezeichnet].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[AnzahlGezeichnet].ParamWerte[i].Sollwert / 10);
                                 break;
-                            case 2: chart1.Series["Sollwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[index].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[index].ParamWerte[i].Sollwert / 100);
+                            case 2: chart1.Series["Sollwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[AnzahlGezeichnet].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[AnzahlGezeichnet].ParamWerte[i].Sollwert / 100);
                                 break;
                         }
                     }
@@ -113,11 +113,11 @@ namespace QuaveFen
                     // as 25.3.
                     if ((IniSaveParaLokal.IstwertAnzeigenBit & u) == u)
                     {
-                        chart1.Series["Istwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[index].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[index].ParamWerte[i].Istwert / 10);
+                        chart1.Series["Istwert " + (i + 1).ToString()].Points.AddXY(ReglerSatzLokal[AnzahlGezeichnet].Zeitstempel.ToLongTimeString(), (double)ReglerSatzLokal[AnzahlGezeichnet].ParamWerte[i].Istwert / 10);
                     }
                 }
                 // Advances even when no line is selected, so each entry is visited once.
-                index++;
+                AnzahlGezeichnet++;
             }
         }
 
@@ -155,7 +155,7 @@ namespace QuaveFen
         }
 
         // Chart1 maximiert Zoomzurück
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonZoomZurueck_Click(object sender, EventArgs e)
         {
             try
             {
@@ -184,14 +184,14 @@ namespace QuaveFen
                 // cWerteSatz to be a public type with a parameterless constructor.
                 if((outStream = saveFileDialogAufzeichnung.OpenFile()) != null)
                 {
-                    XmlSerializer formata = new XmlSerializer(typeof(List<cWerteSatz>));
-                    formata.Serialize(outStream, ReglerSatzLokal);
+                    XmlSerializer serializer = new XmlSerializer(typeof(List<cWerteSatz>));
+                    serializer.Serialize(outStream, ReglerSatzLokal);
                     outStream.Close();
                 }
             }
         }
 
-        private void button1_Click_1(object sender, EventArgs e)
+        private void buttonLinienWaehlen_Click(object sender, EventArgs e)
         {
             // The dialog rewrites both masks of IniSaveParaLokal while closing. AuswahlBeendet
             // then rebuilds the chart.
@@ -206,7 +206,7 @@ namespace QuaveFen
         {
             // Clearing every series and restarting at 0 lets the next tick replot the whole
             // history with the new masks.
-            index = 0;
+            AnzahlGezeichnet = 0;
             foreach (Series ein in chart1.Series)
             {
                 ein.Points.Clear();
@@ -271,16 +271,16 @@ namespace QuaveFen
             // Verändert den Printername im Prinervorschaufenster
             printDialog1.Document = printDocument1;
 
-            string SpListe = "Record";
+            string Dokumentname = "Record";
 
             if(ReglerSatzLokal.Count > 0)
             {
                 // Gives "Record_" plus the first timestamp. An empty list leaves just "Record".
-                SpListe = SpListe + "_" + ReglerSatzLokal[0].Zeitstempel.ToString();
+                Dokumentname = Dokumentname + "_" + ReglerSatzLokal[0].Zeitstempel.ToString();
             }
 
             // Voreingestellter ausgabename
-            printDocument1.DocumentName = SpListe;
+            printDocument1.DocumentName = Dokumentname;
 
             if (printDialog1.ShowDialog() == DialogResult.OK)
             {
@@ -325,7 +325,7 @@ namespace QuaveFen
             FontCh.Dispose();
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonTextansicht_Click(object sender, EventArgs e)
         {
             TextStream TS = new TextStream(IniSaveParaLokal, ReglerSatzLokal);
             // Anzeigen der Messwerte als Textfile
@@ -351,12 +351,12 @@ namespace QuaveFen
             this.chart1 = new Chart();
             this.buttonOK = new Button();
             this.checkBoxRecordValues = new CheckBox();
-            this.buttonTabelleGo = new Button();
+            this.buttonPrint = new Button();
             this.buttonZoomZurueck = new Button();
             this.splitter2 = new Splitter();
             this.panelbottom = new Panel();
-            this.button2 = new Button();
-            this.button1 = new Button();
+            this.buttonTextansicht = new Button();
+            this.buttonLinienWaehlen = new Button();
             this.buttonSave = new Button();
             this.panel1 = new Panel();
             this.pictureBox1 = new PictureBox();
@@ -415,14 +415,14 @@ namespace QuaveFen
             this.checkBoxRecordValues.UseVisualStyleBackColor = true;
             this.checkBoxRecordValues.CheckedChanged += new EventHandler(this.checkBoxRecordValues_CheckedChanged);
             // 
-            // buttonTabelleGo
+            // buttonPrint
             // 
-            this.buttonTabelleGo.BackColor = Color.FromArgb(51, 130, 179);
-            resources.ApplyResources(this.buttonTabelleGo, "buttonTabelleGo");
-            this.buttonTabelleGo.ForeColor = Color.White;
-            this.buttonTabelleGo.Name = "buttonTabelleGo";
-            this.buttonTabelleGo.UseVisualStyleBackColor = false;
-            this.buttonTabelleGo.Click += new EventHandler(this.buttonPrint_Click);
+            this.buttonPrint.BackColor = Color.FromArgb(51, 130, 179);
+            resources.ApplyResources(this.buttonPrint, "buttonPrint");
+            this.buttonPrint.ForeColor = Color.White;
+            this.buttonPrint.Name = "buttonPrint";
+            this.buttonPrint.UseVisualStyleBackColor = false;
+            this.buttonPrint.Click += new EventHandler(this.buttonPrint_Click);
             // 
             // buttonZoomZurueck
             // 
@@ -431,7 +431,7 @@ namespace QuaveFen
             this.buttonZoomZurueck.ForeColor = Color.White;
             this.buttonZoomZurueck.Name = "buttonZoomZurueck";
             this.buttonZoomZurueck.UseVisualStyleBackColor = false;
-            this.buttonZoomZurueck.Click += new EventHandler(this.button1_Click);
+            this.buttonZoomZurueck.Click += new EventHandler(this.buttonZoomZurueck_Click);
             // 
             // splitter2
             // 
@@ -442,34 +442,34 @@ namespace QuaveFen
             // panelbottom
             // 
             this.panelbottom.BackColor = Color.FromArgb(0, 0, 75);
-            this.panelbottom.Controls.Add(this.button2);
-            this.panelbottom.Controls.Add(this.button1);
+            this.panelbottom.Controls.Add(this.buttonTextansicht);
+            this.panelbottom.Controls.Add(this.buttonLinienWaehlen);
             this.panelbottom.Controls.Add(this.buttonSave);
             this.panelbottom.Controls.Add(this.splitter2);
             this.panelbottom.Controls.Add(this.buttonZoomZurueck);
-            this.panelbottom.Controls.Add(this.buttonTabelleGo);
+            this.panelbottom.Controls.Add(this.buttonPrint);
             this.panelbottom.Controls.Add(this.checkBoxRecordValues);
             this.panelbottom.Controls.Add(this.buttonOK);
             resources.ApplyResources(this.panelbottom, "panelbottom");
             this.panelbottom.Name = "panelbottom";
             // 
-            // button2
+            // buttonTextansicht
             // 
-            this.button2.BackColor = Color.FromArgb(51, 130, 179);
-            resources.ApplyResources(this.button2, "button2");
-            this.button2.ForeColor = Color.White;
-            this.button2.Name = "button2";
-            this.button2.UseVisualStyleBackColor = false;
-            this.button2.Click += new EventHandler(this.button2_Click);
+            this.buttonTextansicht.BackColor = Color.FromArgb(51, 130, 179);
+            resources.ApplyResources(this.buttonTextansicht, "buttonTextansicht");
+            this.buttonTextansicht.ForeColor = Color.White;
+            this.buttonTextansicht.Name = "buttonTextansicht";
+            this.buttonTextansicht.UseVisualStyleBackColor = false;
+            this.buttonTextansicht.Click += new EventHandler(this.buttonTextansicht_Click);
             // 
-            // button1
+            // buttonLinienWaehlen
             // 
-            this.button1.BackColor = Color.FromArgb(51, 130, 179);
-            resources.ApplyResources(this.button1, "button1");
-            this.button1.ForeColor = Color.White;
-            this.button1.Name = "button1";
-            this.button1.UseVisualStyleBackColor = false;
-            this.button1.Click += new EventHandler(this.button1_Click_1);
+            this.buttonLinienWaehlen.BackColor = Color.FromArgb(51, 130, 179);
+            resources.ApplyResources(this.buttonLinienWaehlen, "buttonLinienWaehlen");
+            this.buttonLinienWaehlen.ForeColor = Color.White;
+            this.buttonLinienWaehlen.Name = "buttonLinienWaehlen";
+            this.buttonLinienWaehlen.UseVisualStyleBackColor = false;
+            this.buttonLinienWaehlen.Click += new EventHandler(this.buttonLinienWaehlen_Click);
             // 
             // buttonSave
             // 

@@ -442,13 +442,13 @@ namespace QuaveFen.Tests
                             Programm.Element<CheckedListBox>(d, "checkedListBoxIstwerte").SetItemChecked(1, true);
                             d.Close();
                         });
-                        Programm.Rufe(Fenster, "button1_Click_1", Fenster, EventArgs.Empty);
+                        Programm.Rufe(Fenster, "buttonLinienWaehlen_Click", Fenster, EventArgs.Empty);
                         Assert.True(Diagramm.Series["Istwert 2"].Enabled);
                         Assert.True(Gui.Warte(() => Diagramm.Series["Istwert 2"].Points.Count >= 2));
 
                         AxisScaleView Ansicht = Diagramm.ChartAreas[0].AxisX.ScaleView;
                         Programm.Rufe(Ansicht, "Zoom", 0.0, 1.0);
-                        Programm.Rufe(Fenster, "button1_Click", Fenster, EventArgs.Empty);
+                        Programm.Rufe(Fenster, "buttonZoomZurueck_Click", Fenster, EventArgs.Empty);
                         Assert.False(F<bool>(Ansicht, "IsZoomed"));
 
                         Programm.DateiDialog(F<SaveFileDialog>(Fenster, "saveFileDialogAufzeichnung"), Datei);
@@ -466,7 +466,7 @@ namespace QuaveFen.Tests
                             Text = Programm.Element<TextBox>(d, "textBoxWerte").Text;
                             d.Close();
                         });
-                        Programm.Rufe(Fenster, "button2_Click", Fenster, EventArgs.Empty);
+                        Programm.Rufe(Fenster, "buttonTextansicht_Click", Fenster, EventArgs.Empty);
                         Assert.Contains("Istwert 2", Text);
                         Assert.Contains(string.Format("{0:F1}", 210.0), Text);
 
@@ -636,7 +636,7 @@ namespace QuaveFen.Tests
             MitProgrammOffline(f =>
             {
                 Gui.MeldungenLoeschen();
-                Programm.Klick(f, "toolStripButton2_Click");
+                Programm.Klick(f, "toolStripButtonInformation_Click");
                 Assert.Contains(Gui.Meldungen, m => m.StartsWith("QuaveFen\nVersion "));
                 // the program looks beside its start file; under the test runner that is the
                 // runner's folder, so the help file shipped beside the program is put there
@@ -648,7 +648,7 @@ namespace QuaveFen.Tests
                     File.Copy(Beilage, Neben);
                 try
                 {
-                    Programm.Klick(f, "infoToolStripMenuItem_Click");
+                    Programm.Klick(f, "toolStripButtonHilfe_Click");
                 }
                 finally
                 {
