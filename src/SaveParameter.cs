@@ -62,8 +62,8 @@ namespace QuaveFen
             AutoLoadAtStart                 = true;
             TextSavePathFile                = "";
             WerteAufzeichnen                = false;
-            SollwertAnzeigenBit             = ((uint)1);
-            IstwertAnzeigenBit              = ((uint)1);
+            SollwertAnzeigenBit             = 1;
+            IstwertAnzeigenBit              = 1;
         }
   
         /// <summary>

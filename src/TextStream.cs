@@ -34,7 +34,7 @@ namespace QuaveFen
 
         private string ErzeugeText()
         {
-            StringBuilder Text = new StringBuilder();
+            StringBuilder Inhalt = new StringBuilder();
             uint u;
 
             // Kopfzeile aus der größten Zonenzahl der Aufzeichnung
@@ -46,25 +46,25 @@ namespace QuaveFen
                     MaxZonen = Satz.ParamWerte.Count;
                 }
             }
-            Text.Append("Zeit".PadRight(10));
+            Inhalt.Append("Zeit".PadRight(10));
             for (int i = 0; i < MaxZonen; i++)
             {
                 u = (uint)(1 << i);
                 if ((IniSaveParaLokal.SollwertAnzeigenBit & u) == u)
                 {
-                    Text.Append(("Sollwert " + (i + 1).ToString()).PadLeft(13));
+                    Inhalt.Append(("Sollwert " + (i + 1).ToString()).PadLeft(13));
                 }
                 if ((IniSaveParaLokal.IstwertAnzeigenBit & u) == u)
                 {
-                    Text.Append(("Istwert " + (i + 1).ToString()).PadLeft(13));
+                    Inhalt.Append(("Istwert " + (i + 1).ToString()).PadLeft(13));
                 }
             }
-            Text.Append("\r\n");
+            Inhalt.Append("\r\n");
 
             // Eine Zeile je Messung
             foreach (cWerteSatz Satz in ReglerSatzLokal)
             {
-                Text.Append(Satz.Zeitstempel.ToLongTimeString().PadRight(10));
+                Inhalt.Append(Satz.Zeitstempel.ToLongTimeString().PadRight(10));
                 for (int i = 0; i < Satz.ParamWerte.Count; i++)
                 {
                     u = (uint)(1 << i);
@@ -81,17 +81,17 @@ namespace QuaveFen
                             default: Sollwert = Satz.ParamWerte[i].Sollwert.ToString();
                                 break;
                         }
-                        Text.Append(Sollwert.PadLeft(13));
+                        Inhalt.Append(Sollwert.PadLeft(13));
                     }
                     // Der Istwert hat immer eine Nachkommastelle
                     if ((IniSaveParaLokal.IstwertAnzeigenBit & u) == u)
                     {
-                        Text.Append(string.Format("{0:F1}", (double)Satz.ParamWerte[i].Istwert / 10).PadLeft(13));
+                        Inhalt.Append(string.Format("{0:F1}", (double)Satz.ParamWerte[i].Istwert / 10).PadLeft(13));
                     }
                 }
-                Text.Append("\r\n");
+                Inhalt.Append("\r\n");
             }
-            return Text.ToString();
+            return Inhalt.ToString();
         }
 
         private void buttonOK_Click(object sender, EventArgs e)
