@@ -176,19 +176,19 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 }
 
                 // X grid and labels: every n-th point index, labelled with its x value
-                Series erste = null;
+                Series laengste = null;
                 foreach (Series s in Series)
-                    if (s.Enabled && (erste == null || s.Points.Count > erste.Points.Count)) erste = s;
-                if (erste != null && erste.Points.Count > 0)
+                    if (s.Enabled && (laengste == null || s.Points.Count > laengste.Points.Count)) laengste = s;
+                if (laengste != null && laengste.Points.Count > 0)
                 {
-                    int lw = (int)g.MeasureString(Convert.ToString(erste.Points[0].XWert), font).Width + 16;
+                    int lw = (int)g.MeasureString(Convert.ToString(laengste.Points[0].XWert), font).Width + 16;
                     int n = Math.Max(1, (int)Math.Ceiling((x1 - x0) / Math.Max(1, pr.Width / lw)));
-                    for (int i = (int)Math.Ceiling(x0 / n) * n; i <= x1 && i < erste.Points.Count; i += n)
+                    for (int i = (int)Math.Ceiling(x0 / n) * n; i <= x1 && i < laengste.Points.Count; i += n)
                     {
                         if (i < 0) continue;
                         float px = (float)(pr.Left + (i - x0) / (x1 - x0) * pr.Width);
                         g.DrawLine(gitter, px, pr.Top, px, pr.Bottom);
-                        string t = Convert.ToString(erste.Points[i].XWert);
+                        string t = Convert.ToString(laengste.Points[i].XWert);
                         SizeF ts = g.MeasureString(t, font);
                         g.DrawString(t, font, Brushes.Black, px - ts.Width / 2, pr.Bottom + 4);
                     }

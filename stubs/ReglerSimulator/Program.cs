@@ -57,8 +57,7 @@ namespace Simulator
             if (RtuStdio)
             {
                 Console.Error.WriteLine("ReglerSimulator: Modbus RTU auf stdin/stdout, Geräteadresse " + Adresse);
-                Thread t = Regler.StarteRtu(Console.OpenStandardInput(1), Console.OpenStandardOutput(1));
-                t.Join();
+                Regler.StarteRtu(Console.OpenStandardInput(1), Console.OpenStandardOutput(1)).Join();
                 return 0;
             }
 

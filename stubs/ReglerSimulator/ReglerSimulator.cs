@@ -234,12 +234,12 @@ namespace Simulator
                 for (int Zone = 0; Zone < Zonenzahl; Zone++)
                     yield return (UInt16)(PL.Adresse + Zone);
             }
-            else if (PL.Adresse >= 0xC304 && PL.Adresse <= 0xC307)
+            else if (PL.Adresse >= ADR_PROGRAMM && PL.Adresse <= ADR_PROGRAMM + 3)
             {
                 for (int Prog = 0; Prog < AnzahlProgramme; Prog++)
                     yield return (UInt16)(PL.Adresse + 30 * Prog);
             }
-            else if (PL.Adresse >= 0xC30A && PL.Adresse <= 0xC30C)
+            else if (PL.Adresse >= ADR_PROGRAMM + 6 && PL.Adresse <= ADR_PROGRAMM + 8)
             {
                 for (int Prog = 0; Prog < AnzahlProgramme; Prog++)
                     for (int Schritt = 0; Schritt < AnzahlSchritte; Schritt++)
@@ -254,7 +254,7 @@ namespace Simulator
         {
             if ((PL.Status & ST_REGLER.ST_KONFPAR) == 0)
                 return Adresse - PL.Adresse;
-            if (PL.Adresse >= 0xC30A && PL.Adresse <= 0xC30C)
+            if (PL.Adresse >= ADR_PROGRAMM + 6 && PL.Adresse <= ADR_PROGRAMM + 8)
                 return ((Adresse - PL.Adresse) % 30) / 3;
             return 0;
         }
@@ -352,14 +352,14 @@ namespace Simulator
 
         /*
         ==========================================================================
-        || Name: Schritt                                                       ||
+        || Name: ProzessSchritt                                                 ||
         || Beschreibung: Ein Schritt des Prozessmodells (bei jedem Lesen des     ||
         ||   Prozessabbilds): der Istwert läuft zum Sollwert (Zone ein) oder zur ||
         ||   Umgebung (Zone aus), begrenzt durch die Softstart-Rampe; Alarme     ||
         ||   werden gesetzt und bleiben bis zum Alarm-Rücksetzen stehen          ||
         ==========================================================================
         */
-        private void Schritt()
+        private void ProzessSchritt()
         {
             for (int Zone = 0; Zone < Zonenzahl; Zone++)
             {
@@ -386,16 +386,16 @@ namespace Simulator
                     continue;
 
                 // Grenzwerte: Abweichung Istwert - Sollwert gegen das Band der Zone
-                int Ist = IstWert[Zone] - Soll;
+                int AlarmAbweichung = IstWert[Zone] - Soll;
                 bool Unter;
                 if ((Werte[ADR_GRENZWERT1_ZONEN] & (1 << Zone)) != 0
-                    && AlarmBedingung(Werte[ADR_GRENZWERT1_FUNKTION], Ist, Werte[(UInt16)(ADR_GRENZWERT1 + Zone)] * 10, out Unter))
+                    && AlarmBedingung(Werte[ADR_GRENZWERT1_FUNKTION], AlarmAbweichung, Werte[(UInt16)(ADR_GRENZWERT1 + Zone)] * 10, out Unter))
                 {
                     AlarmBits[Zone] |= STATUSW.ALARM_1_AKTIV;
                     if (Unter)
                         AlarmBits[Zone] |= STATUSW.AL1_UNTERTEMPERATUR;
                 }
-                if (AlarmBedingung(Werte[ADR_GRENZWERT2_FUNKTION], Ist, Werte[(UInt16)(ADR_GRENZWERT2 + Zone)] * 10, out Unter))
+                if (AlarmBedingung(Werte[ADR_GRENZWERT2_FUNKTION], AlarmAbweichung, Werte[(UInt16)(ADR_GRENZWERT2 + Zone)] * 10, out Unter))
                 {
                     AlarmBits[Zone] |= STATUSW.ALARM_2_AKTIV;
                     if (Unter)
@@ -675,7 +675,7 @@ namespace Simulator
             if (Anzahl < 1 || Anzahl > 125)
                 return Ausnahme(MyConst.MB_COMMAND_003_READ_PARAM, 3);
             if (Adresse >= ADR_PROZESSABBILD && Adresse <= ADR_PROZESSABBILD + Zonenzahl * 4)
-                Schritt();
+                ProzessSchritt();
             for (int i = 0; i < Anzahl; i++)
             {
                 Int16 Wert;
@@ -865,13 +865,13 @@ namespace Simulator
             try
             {
                 Client.NoDelay = true;
-                NetworkStream Strom = Client.GetStream();
+                NetworkStream Datenstrom = Client.GetStream();
                 byte[] Kopf = new byte[6];
-                while (LeseGenau(Strom, Kopf, 6))
+                while (LeseGenau(Datenstrom, Kopf, 6))
                 {
                     int Laenge = (Kopf[4] << 8) | Kopf[5];
                     byte[] pdu = new byte[Laenge];
-                    if (!LeseGenau(Strom, pdu, Laenge))
+                    if (!LeseGenau(Datenstrom, pdu, Laenge))
                         break;
                     byte[] a = Antwort(pdu);
                     if (a == null)
@@ -881,7 +881,7 @@ namespace Simulator
                     Rahmen[4] = (byte)(a.Length >> 8);
                     Rahmen[5] = (byte)a.Length;
                     Array.Copy(a, 0, Rahmen, 6, a.Length);
-                    Strom.Write(Rahmen, 0, Rahmen.Length);
+                    Datenstrom.Write(Rahmen, 0, Rahmen.Length);
                 }
             }
             catch (IOException)
@@ -897,12 +897,12 @@ namespace Simulator
             Console.Error.WriteLine("ReglerSimulator: TCP-Verbindung beendet");
         }
 
-        private static bool LeseGenau(Stream Strom, byte[] Puffer, int Anzahl)
+        private static bool LeseGenau(Stream Datenstrom, byte[] Puffer, int Anzahl)
         {
             int Gelesen = 0;
             while (Gelesen < Anzahl)
             {
-                int n = Strom.Read(Puffer, Gelesen, Anzahl - Gelesen);
+                int n = Datenstrom.Read(Puffer, Gelesen, Anzahl - Gelesen);
                 if (n <= 0)
                     return false;
                 Gelesen += n;
