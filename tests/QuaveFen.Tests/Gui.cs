@@ -28,7 +28,7 @@ namespace QuaveFen.Tests
             {
                 System.Windows.Forms.Timer Beantworter = new System.Windows.Forms.Timer();
                 Beantworter.Interval = 100;
-                Beantworter.Tick += (s, e) => Beantworte();
+                Beantworter.Tick += (s, e) => BeantworteMeldungen();
                 Beantworter.Start();
                 foreach (Action a in Auftraege.GetConsumingEnumerable())
                     a();
@@ -98,7 +98,7 @@ namespace QuaveFen.Tests
             catch (Exception) { return null; }
         }
 
-        static void Beantworte()
+        static void BeantworteMeldungen()
         {
             Form[] Offen = OffeneFenster();
             if (Offen == null) return;
@@ -107,8 +107,8 @@ namespace QuaveFen.Tests
                 if (f == null || f.GetType().Name != "MessageBoxForm" || f.Tag != null)
                     continue;
                 f.Tag = "beantwortet";
-                FieldInfo Text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                lock (Sperre) meldungen.Add((string)Text.GetValue(f));
+                FieldInfo TextFeld = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                lock (Sperre) meldungen.Add((string)TextFeld.GetValue(f));
                 DialogResult Ergebnis = Antwort;
                 f.BeginInvoke(new Action(() => f.DialogResult = Ergebnis));
             }
@@ -124,11 +124,11 @@ namespace QuaveFen.Tests
         /// run on the form's thread; Immer: every such form until DialogeLoeschen. Message boxes
         /// stay with Antwort.
         /// </summary>
-        public static void Dialog(string Typ, Action<Form> Antwort, bool Immer = false)
+        public static void Dialog(string Typ, Action<Form> Schritt, bool Immer = false)
         {
             lock (Sperre)
             {
-                (Immer ? DialogeImmer : Dialoge).Add(new KeyValuePair<string, Action<Form>>(Typ, Antwort));
+                (Immer ? DialogeImmer : Dialoge).Add(new KeyValuePair<string, Action<Form>>(Typ, Schritt));
                 if (DialogWaechter == null)
                     DialogWaechter = new System.Threading.Timer(o => DialogeBeantworten(), null, 100, 100);
             }

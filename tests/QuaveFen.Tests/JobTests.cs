@@ -21,21 +21,17 @@ namespace QuaveFen.Tests
     /// </summary>
     public class JobTests
     {
-        static string T(Form1 f, string Schluessel) { return f.LocRM.GetString(Schluessel); }
-
-        static T F<T>(object o, string Name) { return Programm.Feld<T>(o, Name); }
-
-        static bool Meldung(string Text) { return Gui.Meldungen.Any(m => m.Contains(Text)); }
+        static bool MeldungEnthaelt(string Text) { return Gui.Meldungen.Any(m => m.Contains(Text)); }
 
         // types a value into the edit field and leaves it (Validating), as the user does
         static void Tippe(Form1 f, string Text)
         {
-            TextBox t = F<TextBox>(f, "textBoxEinst");
+            TextBox t = Programm.Feld<TextBox>(f, "textBoxEinst");
             t.Text = Text;
             Programm.Rufe(f, "textBoxEinst_Validating", t, new CancelEventArgs());
         }
 
-        static bool Online(Form1 f) { return F<Button>(f, "buttonFarbe").Text == T(f, "StrReglerOnline"); }
+        static bool Online(Form1 f) { return Programm.Feld<Button>(f, "buttonFarbe").Text == Regel.Text(f, "StrReglerOnline"); }
 
         static string TempDatei(string Endung)
         {
@@ -113,14 +109,14 @@ namespace QuaveFen.Tests
                         Assert.False(p.TCPAusgewaehlt, string.Join(" / ", Gui.Meldungen));
                         Assert.Equal("COM1", p.PortName);
                         Programm.Klick(f, "ToolStripButtonSchnittstelleKonfig_Click");
-                        Assert.True(Meldung("300.1.2"), string.Join(" / ", Gui.Meldungen));
+                        Assert.True(MeldungEnthaelt("300.1.2"), string.Join(" / ", Gui.Meldungen));
                         p = Programm.GespeicherteEinstellungen();
                         Assert.False(p.TCPAusgewaehlt);
                         Assert.Equal("COM1", p.PortName);
                         Assert.Equal(19200, p.BaudRate);
                         Assert.EndsWith(" RS", f.Text);
                         // the controller on the serial line is found and its configuration read
-                        Assert.True(Gui.Warte(() => Online(f) && F<TextBox>(f, "textBoxHaupt").Text == "R2245", 30000), string.Join(" / ", Gui.Meldungen));
+                        Assert.True(Gui.Warte(() => Online(f) && Programm.Feld<TextBox>(f, "textBoxHaupt").Text == "R2245", 30000), string.Join(" / ", Gui.Meldungen));
                     }, p => p.PortName = "KEINPORT");
                 }
             }
@@ -143,12 +139,12 @@ namespace QuaveFen.Tests
             {
                 MitProgrammOffline(f =>
                 {
-                    Assert.True(Gui.Warte(() => Online(f) && F<TextBox>(f, "textBoxHaupt").Text == "R2245"));
+                    Assert.True(Gui.Warte(() => Online(f) && Programm.Feld<TextBox>(f, "textBoxHaupt").Text == "R2245"));
                     Assert.True(Programm.WarteBisFrei(f));
                     Assert.False(Programm.Synchron(f));
                     Assert.Equal(0, f.dataGridViewRegler.Rows.Count);
                     r.Dispose();
-                    Assert.True(Gui.Warte(() => F<Button>(f, "buttonFarbe").Text == T(f, "StrReglerOffline")));
+                    Assert.True(Gui.Warte(() => Programm.Feld<Button>(f, "buttonFarbe").Text == Regel.Text(f, "StrReglerOffline")));
                     r = new Regler(true);
                     Assert.True(Gui.Warte(() => Online(f)));
                 });
@@ -177,7 +173,7 @@ namespace QuaveFen.Tests
                     Assert.Equal(4, Wurzel.Nodes[2].Nodes.Count);
                     Assert.Equal(8, Wurzel.Nodes[7].Nodes.Count);
                     Assert.EndsWith(" TCP", f.Text);
-                    Assert.Equal("R2245", F<TextBox>(f, "textBoxHaupt").Text);
+                    Assert.Equal("R2245", Programm.Feld<TextBox>(f, "textBoxHaupt").Text);
                     Assert.True(Programm.Synchron(f));
                 });
         }
@@ -273,7 +269,7 @@ namespace QuaveFen.Tests
                     Gui.MeldungenLoeschen();
                     Gui.Antwort = DialogResult.Yes;
                     Programm.Klick(f, "toolStripButtonReglerSchreiben_Click");
-                    Assert.True(Gui.Warte(() => Meldung(T(f, "StrAlleParameterGeschrieben"))), string.Join(" / ", Gui.Meldungen));
+                    Assert.True(Gui.Warte(() => MeldungEnthaelt(Regel.Text(f, "StrAlleParameterGeschrieben"))), string.Join(" / ", Gui.Meldungen));
                     Assert.Equal(200, r.Wert(0x2100));
                     Assert.True(Programm.Synchron(f));
                 });
@@ -287,7 +283,7 @@ namespace QuaveFen.Tests
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
                 {
-                    Programm.DateiDialog(F<SaveFileDialog>(f, "saveFileDialog1"), Datei);
+                    Programm.DateiDialog(Programm.Feld<SaveFileDialog>(f, "saveFileDialog1"), Datei);
                     Programm.Klick(f, "ToolStripButtonSpeichern_Click");
                 });
             cRegler Gelesen;
@@ -314,12 +310,12 @@ namespace QuaveFen.Tests
                 });
             MitProgrammOffline(f =>
             {
-                Programm.DateiDialog(F<OpenFileDialog>(f, "openFileDialog1"), Datei);
+                Programm.DateiDialog(Programm.Feld<OpenFileDialog>(f, "openFileDialog1"), Datei);
                 Programm.Klick(f, "ToolStripButtonOeffnen_Click");
                 Assert.Equal("Ofen 7", f.textBoxNameRegler.Text);
                 Assert.Equal("R2245", f.treeView1.Nodes[0].Text);
                 Assert.Equal(8, f.treeView1.Nodes[0].Nodes.Count);
-                Assert.Equal(T(f, "StrAsynchron"), F<Button>(f, "buttonSynchron").Text);
+                Assert.Equal(Regel.Text(f, "StrAsynchron"), Programm.Feld<Button>(f, "buttonSynchron").Text);
                 Programm.WaehleKnoten(f, "Zone 1", "KeySoftstart");
                 Assert.Equal("9", Programm.Zeilen(f)["Softstart Haltezeit"]);
             });
@@ -334,7 +330,7 @@ namespace QuaveFen.Tests
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
                 {
-                    Programm.DruckDialog(F<PrintDialog>(f, "printDialog1"));
+                    Programm.DruckDialog(Programm.Feld<PrintDialog>(f, "printDialog1"));
                     Programm.Klick(f, "toolStripButtonPrint_Click");
                 });
             Assert.True(SpinWait.SpinUntil(() => AnzahlPdf() > Vorher, 60000));
@@ -349,7 +345,7 @@ namespace QuaveFen.Tests
                 Programm.MitProgramm(r, f =>
                 {
                     Programm.Klick(f, "ProzessvisualisierungToolStripMenuItem_Click");
-                    Panel Mitte = F<Panel>(f, "panelMitte");
+                    Panel Mitte = Programm.Feld<Panel>(f, "panelMitte");
                     EinFenster[] Zone = Mitte.Controls.Cast<EinFenster>().ToArray();
                     Assert.Equal(6, Zone.Length);
                     Assert.True(Gui.Warte(() => Zone[1].textBoxSollwert.Text == "210" && Zone[1].textBoxProcess.Text == "210"
@@ -367,7 +363,7 @@ namespace QuaveFen.Tests
                     Assert.Equal(0, r.Wert(0x8F01));
 
                     Programm.Rufe(f, "buttonOpt_Click", Zone[2].buttonOpt, EventArgs.Empty);
-                    Assert.True(Gui.Warte(() => Zone[2].listBoxAlarme.Items.Contains(T(f, "StrOptimierung"))));
+                    Assert.True(Gui.Warte(() => Zone[2].listBoxAlarme.Items.Contains(Regel.Text(f, "StrOptimierung"))));
 
                     // a current alarm that stays until it is reset
                     r.Setze(0x1313, 0);
@@ -378,13 +374,13 @@ namespace QuaveFen.Tests
                     Assert.True(Gui.Warte(() => Zone[3].listBoxAlarme.BackColor != Color.Red));
 
                     Programm.Klick(f, "buttonSollwert2_Click");
-                    Assert.True(Gui.Warte(() => Zone[3].listBoxAlarme.Items.Contains(T(f, "StrSollwert2"))));
+                    Assert.True(Gui.Warte(() => Zone[3].listBoxAlarme.Items.Contains(Regel.Text(f, "StrSollwert2"))));
                     Assert.Equal(1, r.Wert(0xCF15));
 
                     Programm.Klick(f, "toolStripButtonKonfiguration_Click");
                     Assert.True(Mitte.Controls.Contains(f.splitContainerMitte));
                     Assert.Equal(1, Mitte.Controls.Count);
-                    Assert.Same(F<Button>(f, "buttonEnter"), f.AcceptButton);
+                    Assert.Same(Programm.Feld<Button>(f, "buttonEnter"), f.AcceptButton);
                 });
         }
 
@@ -396,7 +392,7 @@ namespace QuaveFen.Tests
                 Programm.MitProgramm(r, f =>
                 {
                     Programm.Klick(f, "ProzessvisualisierungToolStripMenuItem_Click");
-                    EinFenster Zone2 = (EinFenster)F<Panel>(f, "panelMitte").Controls[1];
+                    EinFenster Zone2 = (EinFenster)Programm.Feld<Panel>(f, "panelMitte").Controls[1];
                     string Wurzel = null, Wert = null;
                     Form Fenster = null;
                     Gui.Dialog("FormZone", d =>
@@ -432,9 +428,9 @@ namespace QuaveFen.Tests
                     Recording Fenster = Application.OpenForms.OfType<Recording>().Single();
                     try
                     {
-                        Chart Diagramm = F<Chart>(Fenster, "chart1");
+                        Chart Diagramm = Programm.Feld<Chart>(Fenster, "chart1");
                         Assert.True(Gui.Warte(() => Diagramm.Series["Istwert 1"].Points.Count >= 2));
-                        Assert.Equal(200.0, F<double>(Diagramm.Series["Istwert 1"].Points[0], "YWert"));
+                        Assert.Equal(200.0, Programm.Feld<double>(Diagramm.Series["Istwert 1"].Points[0], "YWert"));
                         Assert.False(Diagramm.Series["Istwert 2"].Enabled);
 
                         Gui.Dialog("AuswahlChartElemente", d =>
@@ -449,9 +445,9 @@ namespace QuaveFen.Tests
                         AxisScaleView Ansicht = Diagramm.ChartAreas[0].AxisX.ScaleView;
                         Programm.Rufe(Ansicht, "Zoom", 0.0, 1.0);
                         Programm.Rufe(Fenster, "buttonZoomZurueck_Click", Fenster, EventArgs.Empty);
-                        Assert.False(F<bool>(Ansicht, "IsZoomed"));
+                        Assert.False(Programm.Feld<bool>(Ansicht, "IsZoomed"));
 
-                        Programm.DateiDialog(F<SaveFileDialog>(Fenster, "saveFileDialogAufzeichnung"), Datei);
+                        Programm.DateiDialog(Programm.Feld<SaveFileDialog>(Fenster, "saveFileDialogAufzeichnung"), Datei);
                         Programm.Rufe(Fenster, "buttonSave_Click", Fenster, EventArgs.Empty);
                         List<cWerteSatz> Verlauf;
                         using (Stream s = File.OpenRead(Datei))
@@ -471,7 +467,7 @@ namespace QuaveFen.Tests
                         Assert.Contains(string.Format("{0:F1}", 210.0), Text);
 
                         int Pdf = AnzahlPdf();
-                        Programm.DruckDialog(F<PrintDialog>(Fenster, "printDialog1"));
+                        Programm.DruckDialog(Programm.Feld<PrintDialog>(Fenster, "printDialog1"));
                         Programm.Rufe(Fenster, "buttonPrint_Click", Fenster, EventArgs.Empty);
                         Assert.True(Gui.Warte(() => AnzahlPdf() > Pdf, 60000));
 
@@ -503,7 +499,7 @@ namespace QuaveFen.Tests
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
                 {
-                    Programm.DateiDialog(F<OpenFileDialog>(f, "openFileDialog1"), Datei);
+                    Programm.DateiDialog(Programm.Feld<OpenFileDialog>(f, "openFileDialog1"), Datei);
                     Programm.Klick(f, "namesToolStripMenuItem_Click");
                     Assert.Equal("Linie 3", f.textBoxNameRegler.Text);
                     Assert.Equal(new[] { "Anlage", "Duese", "Verteiler", "Zone 3" }, f.treeView1.Nodes[0].Nodes.Cast<TreeNode>().Take(4).Select(n => n.Text));
@@ -542,12 +538,12 @@ namespace QuaveFen.Tests
                 MitProgrammOffline(f => Programm.Klick(f, "germanToolStripMenuItem_Click"));
                 MitProgrammOffline(f =>
                 {
-                    Assert.Equal("Schnittstelle", F<ToolStripButton>(f, "toolStripButtonSchnittstelleKonfig").Text);
+                    Assert.Equal("Schnittstelle", Programm.Feld<ToolStripButton>(f, "toolStripButtonSchnittstelleKonfig").Text);
                     Programm.Rufe(f, "languageToolStripMenuItem_DropDownOpening", f, EventArgs.Empty);
-                    Assert.True(F<ToolStripMenuItem>(f, "germanToolStripMenuItem").Checked);
+                    Assert.True(Programm.Feld<ToolStripMenuItem>(f, "germanToolStripMenuItem").Checked);
                     Programm.Klick(f, "englishToolStripMenuItem_Click");
                 });
-                MitProgrammOffline(f => Assert.Equal("Interface", F<ToolStripButton>(f, "toolStripButtonSchnittstelleKonfig").Text));
+                MitProgrammOffline(f => Assert.Equal("Interface", Programm.Feld<ToolStripButton>(f, "toolStripButtonSchnittstelleKonfig").Text));
             }
             finally
             {
@@ -582,16 +578,16 @@ namespace QuaveFen.Tests
                     Gui.MeldungenLoeschen();
                     Programm.Eingabe("falsch");
                     Programm.Klick(f, "freigabeToolStripMenuItem_Click");
-                    Assert.Contains(T(f, "StrFalscherFreischaltcode") + "\n\n" + T(f, "StrIstFrei"), Gui.Meldungen);
+                    Assert.Contains(Regel.Text(f, "StrFalscherFreischaltcode") + "\n\n" + Regel.Text(f, "StrIstFrei"), Gui.Meldungen);
                     Programm.Eingabe("12.1");
                     Programm.Klick(f, "freigabeToolStripMenuItem_Click");
-                    Assert.Contains(T(f, "StrNichtFrei"), Gui.Meldungen);
+                    Assert.Contains(Regel.Text(f, "StrNichtFrei"), Gui.Meldungen);
 
                     Programm.WaehleKnoten(f, "KeyAllgemein");
                     Programm.WaehleZeile(f, "Sollwertgrenze oben");
                     Tippe(f, "150");
                     Programm.Klick(f, "buttonEnter_Click");
-                    Assert.Contains(T(f, "StrEingabeGesperrt"), Gui.Meldungen);
+                    Assert.Contains(Regel.Text(f, "StrEingabeGesperrt"), Gui.Meldungen);
                     Assert.True(Programm.WarteBisFrei(f));
                     Assert.Equal(500, r.Wert(0x0102));
                 });
@@ -622,9 +618,9 @@ namespace QuaveFen.Tests
                     Gui.MeldungenLoeschen();
                     Programm.Eingabe("0123 4567 89AB");
                     Programm.Klick(f, "lizenzToolStripMenuItem_Click");
-                    Assert.True(Gui.Warte(() => Meldung(T(f, "StrFalscheLaenge"))), string.Join(" / ", Gui.Meldungen));
+                    Assert.True(Gui.Warte(() => MeldungEnthaelt(Regel.Text(f, "StrFalscheLaenge"))), string.Join(" / ", Gui.Meldungen));
                     Assert.True(Programm.WarteBisFrei(f));
-                    Assert.False(Meldung(T(f, "StrReglerIstFreigeschaltet")));
+                    Assert.False(MeldungEnthaelt(Regel.Text(f, "StrReglerIstFreigeschaltet")));
                     Assert.False(r.Simulator.Freigeschaltet);
                 });
         }
@@ -640,7 +636,7 @@ namespace QuaveFen.Tests
                 Assert.Contains(Gui.Meldungen, m => m.StartsWith("QuaveFen\nVersion "));
                 // the program looks beside its start file; under the test runner that is the
                 // runner's folder, so the help file shipped beside the program is put there
-                string Hilfe = T(f, "StrHilfeDatei");
+                string Hilfe = Regel.Text(f, "StrHilfeDatei");
                 string Beilage = Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), Hilfe);
                 string Neben = Path.Combine(Application.StartupPath, Hilfe);
                 bool Kopiert = !File.Exists(Neben);
@@ -655,7 +651,7 @@ namespace QuaveFen.Tests
                     if (Kopiert)
                         File.Delete(Neben);
                 }
-                Assert.DoesNotContain(T(f, "StrKeineHilfe"), Gui.Meldungen);
+                Assert.DoesNotContain(Regel.Text(f, "StrKeineHilfe"), Gui.Meldungen);
             });
         }
 
@@ -666,13 +662,13 @@ namespace QuaveFen.Tests
             using (Regler r = new Regler(true))
                 Programm.MitProgramm(r, f =>
                 {
-                    ToolStripButton Abbruch = F<ToolStripButton>(f, "toolStripButtonAbbruch");
+                    ToolStripButton Abbruch = Programm.Feld<ToolStripButton>(f, "toolStripButtonAbbruch");
                     Programm.Klick(f, "ToolStripButtonReglerLesen_Click");
-                    Assert.True(Gui.Warte(() => F<string>(f, "MeldungsText") == T(f, "StrParaDatenLesen")));
+                    Assert.True(Gui.Warte(() => Programm.Feld<string>(f, "MeldungsText") == Regel.Text(f, "StrParaDatenLesen")));
                     Programm.Klick(f, "toolStripButtonAbbruch_Click");
                     Assert.True(Gui.Warte(() => !Abbruch.Visible && Programm.WarteBisFrei(f, 0)));
                     Assert.False(Programm.Synchron(f));
-                    Assert.True(F<ToolStripButton>(f, "ToolStripButtonReglerLesen").Enabled);
+                    Assert.True(Programm.Feld<ToolStripButton>(f, "ToolStripButtonReglerLesen").Enabled);
                     Programm.Klick(f, "ToolStripButtonReglerLesen_Click");
                     Assert.True(Gui.Warte(() => Programm.Synchron(f), 60000), string.Join(" / ", Gui.Meldungen));
                 });

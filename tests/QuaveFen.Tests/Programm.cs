@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
+using LibraryQuaveFen;
 
 namespace QuaveFen.Tests
 {
@@ -161,7 +162,7 @@ namespace QuaveFen.Tests
         {
             var d = new System.Collections.Generic.Dictionary<string, string>();
             foreach (DataGridViewRow r in f.dataGridViewRegler.Rows)
-                d[(string)r.Cells[0].Value] = Convert.ToString(r.Cells[1].Value);
+                d[(string)r.Cells[(int)DG_KONF.Name].Value] = Convert.ToString(r.Cells[(int)DG_KONF.Wert].Value);
             return d;
         }
 
@@ -169,9 +170,9 @@ namespace QuaveFen.Tests
         public static void WaehleZeile(Form1 f, string Name)
         {
             foreach (DataGridViewRow r in f.dataGridViewRegler.Rows)
-                if ((string)r.Cells[0].Value == Name)
+                if ((string)r.Cells[(int)DG_KONF.Name].Value == Name)
                 {
-                    f.dataGridViewRegler.CurrentCell = r.Cells[0];
+                    f.dataGridViewRegler.CurrentCell = r.Cells[(int)DG_KONF.Name];
                     r.Selected = true;
                     Application.DoEvents();
                     return;

@@ -62,8 +62,7 @@ namespace QuaveFen.Tests
                     {
                         TcpClient c = Listener.AcceptTcpClient();
                         lock (Verbindungen) Verbindungen.Add(c);
-                        Thread v = new Thread(() => Bediene(c, Antwort)) { IsBackground = true };
-                        v.Start();
+                        new Thread(() => Bediene(c, Antwort)) { IsBackground = true }.Start();
                     }
                 }
                 catch (SocketException) { }
@@ -118,7 +117,7 @@ namespace QuaveFen.Tests
         }
 
         /// <summary>A parameter with one visible data record per value (one per zone, or one).</summary>
-        public static cParameterListe P(string Name, int Adresse, ushort Status, byte Ebene, params int[] Werte)
+        public static cParameterListe Parameter(string Name, int Adresse, ushort Status, byte Ebene, params int[] Werte)
         {
             cParameterListe PL = new cParameterListe { Name = Name, ModbusAdresse = (ushort)Adresse, Status = Status, EbenenNummer = Ebene, ParamAllgemein = (Status & ST_REGLER.ST_KONFPAR) != 0 };
             foreach (int w in Werte)
@@ -196,7 +195,7 @@ namespace QuaveFen.Tests
         {
             Gui.Run(() => Regel.Invariant(() =>
             {
-                cParameterListe PL = Regel.P("Temperatur", 0x1000, 0, 2, 200);
+                cParameterListe PL = Regel.Parameter("Temperatur", 0x1000, 0, 2, 200);
                 PL.ParamSatzDaten[0].Exponent = 1;
                 PL.ParamSatzDaten[0].Min = 0;
                 PL.ParamSatzDaten[0].Max = 500;
@@ -267,16 +266,16 @@ namespace QuaveFen.Tests
             ushort Alle = 0;
             foreach (var e in Tabelle)
             {
-                cParameterListe PL = Regel.P("p", e.Adresse, 0, e.Ebene, 1, 1);
+                cParameterListe PL = Regel.Parameter("p", e.Adresse, 0, e.Ebene, 1, 1);
                 foreach (var k in Tabelle)
                     Assert.True(Erlaubt(PL, k.Knoten) == (k.Knoten == e.Knoten), "level " + e.Ebene + " under " + k.Knoten);
                 Assert.True(e.Bit == Ebenen(PL), "bit of level " + e.Ebene);
                 Alle |= e.Bit;
             }
-            Assert.Equal(Alle, Ebenen(Tabelle.Select(e => Regel.P("p", e.Adresse, 0, e.Ebene, 1)).ToArray()));
+            Assert.Equal(Alle, Ebenen(Tabelle.Select(e => Regel.Parameter("p", e.Adresse, 0, e.Ebene, 1)).ToArray()));
 
             // a level without a node: no bit, no node
-            cParameterListe Fremd = Regel.P("p", 0x100, 0, 99, 1);
+            cParameterListe Fremd = Regel.Parameter("p", 0x100, 0, 99, 1);
             Assert.Equal(0, Ebenen(Fremd));
             Assert.DoesNotContain(Tabelle, k => Erlaubt(Fremd, k.Knoten));
         }
@@ -286,24 +285,24 @@ namespace QuaveFen.Tests
         [Fact]
         public void ProgrammUndSchrittNummern()
         {
-            Assert.True(Erlaubt(Regel.P("p", 49953, 0, 37, 1), "KeyProgrammreglerProgramm1"));
-            Assert.True(Erlaubt(Regel.P("p", 49954, 0, 37, 1), "KeyProgrammreglerProgramm2"));
-            Assert.False(Erlaubt(Regel.P("p", 49954, 0, 37, 1), "KeyProgrammreglerProgramm1"));
-            Assert.True(Erlaubt(Regel.P("p", 49951, 0, 36, 1), "KeyProgrammreglerSchritt8"));
-            Assert.True(Erlaubt(Regel.P("p", 49963, 0, 36, 1), "KeyProgrammreglerSchritt10"));
-            Assert.False(Erlaubt(Regel.P("p", 49963, 0, 36, 1), "KeyProgrammreglerSchritt2"));
+            Assert.True(Erlaubt(Regel.Parameter("p", 49953, 0, 37, 1), "KeyProgrammreglerProgramm1"));
+            Assert.True(Erlaubt(Regel.Parameter("p", 49954, 0, 37, 1), "KeyProgrammreglerProgramm2"));
+            Assert.False(Erlaubt(Regel.Parameter("p", 49954, 0, 37, 1), "KeyProgrammreglerProgramm1"));
+            Assert.True(Erlaubt(Regel.Parameter("p", 49951, 0, 36, 1), "KeyProgrammreglerSchritt8"));
+            Assert.True(Erlaubt(Regel.Parameter("p", 49963, 0, 36, 1), "KeyProgrammreglerSchritt10"));
+            Assert.False(Erlaubt(Regel.Parameter("p", 49963, 0, 36, 1), "KeyProgrammreglerSchritt2"));
         }
 
         // Only the zone's visibility bit counts; general parameters always use their record 0.
         [Fact]
         public void Sichtbarkeit()
         {
-            cParameterListe Zone = Regel.P("p", 0x2100, 0, 2, 1, 1);
+            cParameterListe Zone = Regel.Parameter("p", 0x2100, 0, 2, 1, 1);
             Zone.ParamSatzDaten[1].Status = ST_REGLER.ST_ABHAENG;
             Assert.True(Erlaubt(Zone, "KeyZone", 0));
             Assert.False(Erlaubt(Zone, "KeyZone", 1));
 
-            cParameterListe Allg = Regel.P("p", 0x100, ST_REGLER.ST_KONFPAR, 1, 1);
+            cParameterListe Allg = Regel.Parameter("p", 0x100, ST_REGLER.ST_KONFPAR, 1, 1);
             Assert.True(Erlaubt(Allg, "KeyAllgemein", 3));
             Allg.ParamSatzDaten[0].Status = 0;
             Assert.False(Erlaubt(Allg, "KeyAllgemein", 3));
@@ -327,16 +326,16 @@ namespace QuaveFen.Tests
                 Assert.Contains(Regel.Text(f, "StrKeineParameterGeladen"), Programm.Feld<string>(f, "stringToPrint"));
 
                 const ushort K = ST_REGLER.ST_KONFPAR;
-                cParameterListe Betriebsart = Regel.P("Betriebsart", 0x100, K | ST_REGLER.ST_TXTPAR, 1, 1);
+                cParameterListe Betriebsart = Regel.Parameter("Betriebsart", 0x100, K | ST_REGLER.ST_TXTPAR, 1, 1);
                 Regel.ScanTexte(Betriebsart, "Regeln", "Stellen");
-                cParameterListe Pause = Regel.P("Pause", 0x101, K | ST_REGLER.ST_TXTZAHL, 11, 0);
+                cParameterListe Pause = Regel.Parameter("Pause", 0x101, K | ST_REGLER.ST_TXTZAHL, 11, 0);
                 Pause.ParamSatzDaten[0].Sondertext = "Aus";
-                cParameterListe Soll = Regel.P("Sollwert", 0x2100, 0, 2, 200, 210, 220);
+                cParameterListe Soll = Regel.Parameter("Sollwert", 0x2100, 0, 2, 200, 210, 220);
                 Soll.ParamSatzDaten.ForEach(d => d.Exponent = 1);
                 Soll.ParamSatzDaten[1].Status = 0;
-                cParameterListe Fuehler = Regel.P("Fuehler", 0x1300, ST_REGLER.ST_TXTPAR, 31, 0, 1, 0);
+                cParameterListe Fuehler = Regel.Parameter("Fuehler", 0x1300, ST_REGLER.ST_TXTPAR, 31, 0, 1, 0);
                 Regel.ScanTexte(Fuehler, "J", "K");
-                cParameterListe Rampe = Regel.P("Rampe", 0x1100, ST_REGLER.ST_TXTZAHL, 31, 0, 5, 0);
+                cParameterListe Rampe = Regel.Parameter("Rampe", 0x1100, ST_REGLER.ST_TXTZAHL, 31, 0, 5, 0);
                 Rampe.ParamSatzDaten.ForEach(d => d.Sondertext = "Aus");
                 f.Regler = new cRegler
                 {
@@ -344,8 +343,8 @@ namespace QuaveFen.Tests
                     SerienNummer = 22450123, TextGeraeteInfo = "Info", TextExtInfo = "Ext", AnzahlProgramme = 2, AnzahlSchritte = 8,
                 };
                 f.Regler.ParameterSatz.AddRange(new[] { Betriebsart, Pause, Soll, Fuehler, Rampe,
-                    Regel.P("Programmregler", 0xC300, K, 35, 1), Regel.P("Zonen", 49924, K | ST_REGLER.ST_BIT_PARA, 37, 5),
-                    Regel.P("Starttemperatur", 49954, K, 37, 20), Regel.P("Zieltemperatur", 49963, K, 36, 100) });
+                    Regel.Parameter("Programmregler", 0xC300, K, 35, 1), Regel.Parameter("Zonen", 49924, K | ST_REGLER.ST_BIT_PARA, 37, 5),
+                    Regel.Parameter("Starttemperatur", 49954, K, 37, 20), Regel.Parameter("Zieltemperatur", 49963, K, 36, 100) });
                 Programm.Rufe(f, "CheckEbenenTreeView");
                 Programm.Rufe(f, "ErzeugeDruckBild");
                 string s = Programm.Feld<string>(f, "stringToPrint");
@@ -471,11 +470,11 @@ namespace QuaveFen.Tests
         readonly Form1 f;
         public KachelRegelTests(StillesFenster F) { f = F.f; }
 
-        void Kacheln(ushort Typ, bool V2020, ushort Konf1, ushort Konf2, ushort[] Konfig1, ushort[] Konfig2)
+        void Kacheln(ushort Typ, bool V2020, ushort Alarm1Konf, ushort Alarm2Konf, ushort[] Alarm1Konfig, ushort[] Alarm2Konfig)
         {
-            f.Regler = new cRegler { ReglerTyp = Typ, Zonenzahl = 2, R4000_New_V2020 = V2020, Alarm1Konf = Konf1, Alarm2Konf = Konf2 };
-            f.Regler.Alarm1Konfig.AddRange(Konfig1);
-            f.Regler.Alarm2Konfig.AddRange(Konfig2);
+            f.Regler = new cRegler { ReglerTyp = Typ, Zonenzahl = 2, R4000_New_V2020 = V2020, Alarm1Konf = Alarm1Konf, Alarm2Konf = Alarm2Konf };
+            f.Regler.Alarm1Konfig.AddRange(Alarm1Konfig);
+            f.Regler.Alarm2Konfig.AddRange(Alarm2Konfig);
             f.Zonenliste.Clear();
             f.Zonenliste.AddRange(new[] { new cZone(), new cZone() });
             f.ReglerOnline = true;
@@ -578,7 +577,7 @@ namespace QuaveFen.Tests
         [Fact]
         public void EineZoneEinesGleichenParameters()
         {
-            cParameterListe PL = Regel.P("Nachstellzeit", 0x1010, ST_REGLER.ST_ALLEGLEICH, 31, 120);
+            cParameterListe PL = Regel.Parameter("Nachstellzeit", 0x1010, ST_REGLER.ST_ALLEGLEICH, 31, 120);
             using (Regler r = new Regler())
             {
                 r.Setze(0x1013, 77);
@@ -602,8 +601,8 @@ namespace QuaveFen.Tests
         [Fact]
         public void ModbusTcpGesperrt()
         {
-            using (new Antworter(pdu => (pdu[1] == 3 && pdu[2] == 0xAA && pdu[3] == 0x55)
-                ? new byte[] { pdu[0], 3, 2, 0x55, 0xAA } : new byte[] { pdu[0], (byte)(pdu[1] | 0x80), 5 }))
+            using (new Antworter(pdu => (pdu[1] == MyConst.MB_COMMAND_003_READ_PARAM && pdu[2] == 0xAA && pdu[3] == 0x55)
+                ? new byte[] { pdu[0], MyConst.MB_COMMAND_003_READ_PARAM, 2, 0x55, 0xAA } : new byte[] { pdu[0], (byte)(pdu[1] | 0x80), 5 }))
                 Gui.Run(() =>
                 {
                     Programm.Einstellungen(p => { p.TCPAusgewaehlt = true; p.AutoLoadAtStart = true; });
@@ -677,7 +676,7 @@ namespace QuaveFen.Tests
     public class AbbruchRegelTests
     {
         // Cancel stops the running read (UserCancelExeption) and leaves the view asynchronous; the
-        // next job runs to its end.
+        // next read runs to its end.
         [Fact]
         public void AbbruchNurFuerDenLaufendenAuftrag()
         {
