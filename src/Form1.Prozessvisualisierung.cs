@@ -655,8 +655,9 @@ namespace QuaveFen
 
                 int Zone = TempTagClass.Zone;
 
-                // The dialog title, ZoneKonfig and the BW_ZONENKONFIG_LADEN request use the one-based zone
-                // number, while the register writes in this file use the zero-based index.
+                // The dialog title, ZoneKonfig and the BW_ZONENKONFIG_LADEN request use the
+                // one-based zone number, while the register writes in this file use the
+                // zero-based index.
                 Zone += 1;
 
                 if (!ReglerFreigeschaltet())
