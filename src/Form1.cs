@@ -884,8 +884,8 @@ namespace QuaveFen
                     ReglerZonenZahlAlt = 0; //Zähler löschen wg. Zonennamen!!
                     InitTreeView();
                 }
-                // Assumes the tree has a root node; Nodes[0] throws on an empty tree.
-                if (treeView1.Nodes[0].Nodes.Count > 0)
+                // The first branch is selected only when the tree has a root node.
+                if (treeView1.Nodes.Count > 0 && treeView1.Nodes[0].Nodes.Count > 0)
                 {
                     TreeNode helpNode = treeView1.Nodes[0].Nodes[0]; //damit Baumast erscheint
                     treeView1.SelectedNode = helpNode;

@@ -296,10 +296,13 @@ namespace QuaveFen.Tests
         }
 
         // A configuration file is opened: name, tree and values shown, not synchronous.
+        // A file that is not a configuration is refused, and with nothing read the tree stays empty.
         [Fact]
         public void KonfigurationOeffnen()
         {
             string Datei = TempDatei(".xml");
+            string KeineKonfiguration = TempDatei(".xml");
+            File.WriteAllText(KeineKonfiguration, "keine Konfiguration");
             using (Regler r = new Regler())
                 Programm.MitProgramm(r, f =>
                 {
@@ -308,6 +311,14 @@ namespace QuaveFen.Tests
                     using (Stream s = File.Create(Datei))
                         new XmlSerializer(typeof(cRegler)).Serialize(s, f.Regler);
                 });
+            MitProgrammOffline(f =>
+            {
+                Gui.MeldungenLoeschen();
+                Programm.DateiDialog(Programm.Feld<OpenFileDialog>(f, "openFileDialog1"), KeineKonfiguration);
+                Programm.Klick(f, "ToolStripButtonOeffnen_Click");
+                Assert.True(MeldungEnthaelt("Could not read file from disk"), string.Join(" / ", Gui.Meldungen));
+                Assert.Empty(f.treeView1.Nodes);
+            });
             MitProgrammOffline(f =>
             {
                 Programm.DateiDialog(Programm.Feld<OpenFileDialog>(f, "openFileDialog1"), Datei);
@@ -320,6 +331,7 @@ namespace QuaveFen.Tests
                 Assert.Equal("9", Programm.Zeilen(f)["Softstart Haltezeit"]);
             });
             File.Delete(Datei);
+            File.Delete(KeineKonfiguration);
         }
 
         // The configuration is printed (to the cups-pdf printer).
