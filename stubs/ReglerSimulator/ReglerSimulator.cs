@@ -890,6 +890,9 @@ namespace Simulator
             catch (SocketException)
             {
             }
+            catch (ObjectDisposedException)
+            {
+            }
             finally
             {
                 Client.Close();
